@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; its Update does nothing each frame.
+/// </summary>
+public class ACCheckpoint : MonoBehaviour {
+	void Update () {
+	
+	}
+}

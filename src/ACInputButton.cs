@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class ACInputButton : MonoBehaviour {
+
+	public bool IsPressed = false;
+
+	private bool isClicked = false;
+
+	/// <summary>
+	/// IsPressed tracks a held button; isClicked latches a single tap until read.
+	/// </summary>
+	public void OnPress(bool pressed)
+	{
+		IsPressed = pressed;
+	}
+
+	public void OnClick()
+	{
+		isClicked = true;
+	}
+
+	/// <summary>
+	/// Reading consumes the click, so only the first caller per tap sees true.
+	/// </summary>
+	public bool IsClicked()
+	{
+		bool clicked = isClicked;
+		isClicked = false;
+		return clicked;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so it adds no behaviour.
+/// </summary>
+public class ACStoreKitEventListener : MonoBehaviour {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HideAdsOnClick : MonoBehaviour {
+	public void OnClick() {
+		Globals.hideAds();
+	} 
+}

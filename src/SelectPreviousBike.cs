@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SelectPreviousBike : MonoBehaviour {
+
+	public BikeColorSelector bikeColorSelector;
+
+	public void OnClick() {
+		// Forwards the click; bikeColorSelector must be set in the inspector.
+		bikeColorSelector.SelectPreviousBike();
+	}
+}
