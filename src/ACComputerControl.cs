@@ -810,14 +810,14 @@ public class ACComputerControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Compares the lap-cumulative counter to the list size, so on later laps with doLaps it
-	/// reports invalid.
+	/// Checks the current waypoint's index within this lap against the list size.
 	/// </summary>
 	public bool IsCurWayValid(){
 		bool ret = false;
 		if(waypoints.Count > 0){
 			int waypointCount = waypoints.Count;
-			ret = currentWaypoint > -1 && currentWaypoint < waypointCount;
+			int waypoint = currentWaypoint - waypointCount * (lap - 1);
+			ret = waypoint > -1 && waypoint < waypointCount;
 		}
 		return ret;
 	}

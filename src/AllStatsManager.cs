@@ -1,15 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Saved upgrade levels read lazily from PlayerPrefs and cached for the rest of the session; -1
-/// marks a value not yet loaded.
+/// Saved upgrade levels read lazily from PlayerPrefs and cached until Reload; -1 marks a value not
+/// yet loaded.
 /// </summary>
 public class AllStatsManager
 {
-    /// <summary>
-    /// Values written to PlayerPrefs after the first read are not seen, because the cache is never
-    /// cleared here.
-    /// </summary>
     private static int stamina = -1;
     private static int stunts = -1;
     private static int offense = -1;
@@ -92,6 +88,14 @@ public class AllStatsManager
             tires = PlayerPrefs.GetInt("b_tir", 0);
         }
         return tires;
+    }
+
+    /// <summary>
+    /// Forgets the cached values, so that the next reads take what is saved now.
+    /// </summary>
+    public static void Reload()
+    {
+        stamina = stunts = offense = defense = engine = nitro = handling = exhaust = tires = selectedWeapon = -1;
     }
 
 	public static int GetSelectedWeapon()

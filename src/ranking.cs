@@ -40,6 +40,8 @@ public class ranking : MonoBehaviour
 	public int posi;
 	void Awake()
 	{
+		// Each race reads the upgrades and the weapon saved in the menu.
+		AllStatsManager.Reload();
 		if (Globals.debug)
 		{
 			m_CheckpointTime = 999.0f;
