@@ -86,6 +86,7 @@ public class BikeControl : VehicleControl
 		// Nothing below runs during the countdown.
 		if(preRaceTime != 0) return;
 		
+		AdjustAngle();
 		if(attack.HasCrashed() || isSideways || isMidair)
 		{
 			carControl.readUserInput = false;
