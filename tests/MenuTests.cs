@@ -1,3 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -44,5 +53,432 @@ public class MenuTests {
 		Assert.True(menu.riderScreens[1].activeSelf);
 		Assert.Equal(5, ACPrefsManager.GetBonusBucks());
 		Assert.Equal(1, EtceteraAndroid.alertCount);
+	}
+
+	/// <summary>A click, then the frames that show its result (starts, invokes, fixed updates).</summary>
+	internal static void Tap(GameObject button) {
+		Host.Click(button);
+		Host.Step(2);
+	}
+
+	static GameObject Make(string name, GameObject parent, bool active = true) {
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent ? parent.transform : null;
+		go.SetActive(active);
+		return go;
+	}
+
+	static int Bucks { get { return ACPrefsManager.GetBonusBucks(); } }
+
+	/// <summary>Rider 1 picked, its bike picked, on to the weapon screen.</summary>
+	internal static void ToWeapons(MenuScene menu) {
+		Tap(menu.playButton);
+		Tap(menu.pickBikeButtons[0]);
+		Tap(menu.weaponButton);
+	}
+
+	[Fact]
+	public void RiderPointsCostABuckEachStopAtTenAndAreSavedOnPick() {
+		Tap(menu.playButton);
+		for (int i = 0; i < 4; i++) {
+			Tap(menu.statButtons[0]);
+		}
+		Assert.Equal(1, Bucks);
+		Assert.Equal(0.7f, menu.riderStats[0].staminaSlider.sliderValue, 3);
+		// Leaving the rider refunds the unconfirmed points.
+		Tap(menu.nextRiderButtons[0]);
+		Assert.Equal(5, Bucks);
+
+		ACPrefsManager.SetBonusBucks(7);
+		for (int i = 0; i < 7; i++) {
+			Tap(menu.statButtons[4]);
+		}
+		Tap(menu.statButtons[7]);
+		Tap(menu.statButtons[7]);
+		Assert.Equal(0, Bucks);
+		Assert.Equal(0.2f, menu.riderStats[1].defenseSlider.sliderValue, 3);
+
+		Tap(menu.pickBikeButtons[1]);
+		Assert.Equal(5, Bucks);
+		Assert.Equal(10, PlayerPrefs.GetInt("r_sta"));
+		Assert.Equal(2, PlayerPrefs.GetInt("r_def"));
+	}
+
+	[Fact]
+	public void PickBuysALockedRiderFirstThenShowsItsBikeWithItsTextures() {
+		Tap(menu.playButton);
+		Tap(menu.previousRiderButtons[0]);
+		GameObject pick = menu.pickBikeButtons[2];
+		Tap(pick);
+		UILabel lockLabel = pick.GetComponentInChildren<OnClickBuyWithBucks>().GetComponent<UILabel>();
+		Assert.Equal("10 BONUS $", lockLabel.text);
+		Tap(pick);
+		Assert.True(menu.riderScreens[2].activeSelf);
+		Assert.Equal(5, Bucks);
+
+		ACPrefsManager.IncrementBonusBucks(5);
+		Tap(pick);
+		Assert.Equal(0, Bucks);
+		Tap(pick);
+		Assert.True(menu.bikeScreen.activeSelf);
+		Assert.Equal(5, Bucks);
+		Assert.False(menu.bikeModels[1].gameObject.activeSelf);
+		Assert.Same(menu.riderTextures[2], menu.bikeModels[0].riderRenderer.material.mainTexture);
+		Assert.Same(menu.bikeTextures[0], menu.bikeModels[0].bikeRenderers[0].material.mainTexture);
+
+		// Rider 2 rides the other model; the starting bucks came once.
+		menu.bikeScreen.SetActive(false);
+		menu.riderScreens[2].SetActive(true);
+		Tap(menu.previousRiderButtons[2]);
+		Tap(menu.pickBikeButtons[1]);
+		Assert.False(menu.bikeModels[0].gameObject.activeSelf);
+		Assert.True(menu.bikeModels[1].gameObject.activeSelf);
+		Assert.Equal(5, Bucks);
+	}
+
+	[Fact]
+	public void BikeColourStepsWithWrapForTheSelectedRider() {
+		Tap(menu.playButton);
+		Tap(menu.pickBikeButtons[0]);
+		Renderer body = menu.bikeModels[0].bikeRenderers[0];
+		Tap(menu.nextColorButton);
+		Assert.Equal(2, PlayerPrefs.GetInt("selectedBike1"));
+		Assert.Same(menu.bikeTextures[1], body.material.mainTexture);
+		Tap(menu.nextColorButton);
+		Assert.Equal(1, PlayerPrefs.GetInt("selectedBike1"));
+		Assert.Same(menu.bikeTextures[0], body.material.mainTexture);
+		Tap(GameObject.Find("Previous Colour"));
+		Assert.Equal(2, PlayerPrefs.GetInt("selectedBike1"));
+		Assert.Same(menu.bikeTextures[1], body.material.mainTexture);
+		Assert.False(PlayerPrefs.HasKey("selectedBike2"));
+	}
+
+	[Fact]
+	public void BikePointsCostABuckEachStopAtTenAndAreSavedOnWeapon() {
+		Tap(menu.playButton);
+		Tap(menu.pickBikeButtons[0]);
+		ACPrefsManager.SetBonusBucks(8);
+		// The bike screen's plus buttons send these messages to it.
+		menu.bikeScreen.SendMessage("OnClickEngine");
+		menu.bikeScreen.SendMessage("OnClickReset");
+		Assert.Equal(8, Bucks);
+		for (int i = 0; i < 8; i++) {
+			menu.bikeScreen.SendMessage("OnClickHandling");
+		}
+		menu.bikeScreen.SendMessage("OnClickTires");
+		menu.bikeScreen.SendMessage("OnClickTires");
+		Assert.Equal(0, Bucks);
+		Assert.Equal(0.3f, menu.bikeStats.tiresSlider.sliderValue, 3);
+
+		Tap(menu.weaponButton);
+		Assert.Equal(10, PlayerPrefs.GetInt("b_han"));
+		Assert.Equal(3, PlayerPrefs.GetInt("b_tir"));
+		Assert.Equal(2, PlayerPrefs.GetInt("b_eng"));
+	}
+
+	[Fact]
+	public void WeaponScreenOpensOnTheRidersFirstWeaponAndStepsWithWrap() {
+		ToWeapons(menu);
+		Assert.Equal("Bonus Bucks Tutorial 2", EtceteraAndroid.lastAlertTitle);
+		Assert.True(menu.streetbikeWeapons[0].activeSelf);
+		Assert.True(menu.streetbikeWeapons[0].animation.IsPlaying("spin"));
+		for (int i = 1; i <= 3; i++) {
+			Tap(menu.nextWeaponButton);
+			Assert.Equal(i % 3, PlayerPrefs.GetInt("selectedWeapon"));
+			Assert.True(menu.streetbikeWeapons[i % 3].activeSelf);
+			Assert.False(menu.streetbikeWeapons[(i + 2) % 3].activeSelf);
+		}
+
+		// Rider 2 gets the other group, from its first weapon; no second tutorial.
+		Tap(menu.nextWeaponButton);
+		menu.weaponScreen.SetActive(false);
+		menu.riderScreens[0].SetActive(true);
+		Tap(menu.nextRiderButtons[0]);
+		Tap(menu.pickBikeButtons[1]);
+		Tap(menu.weaponButton);
+		Assert.Equal(0, PlayerPrefs.GetInt("selectedWeapon"));
+		Assert.True(menu.harleyWeapons[0].activeSelf);
+		Assert.Equal(2, EtceteraAndroid.alertCount);
+	}
+
+	[Fact]
+	public void WeaponPackIsFreeForTheFirstWeaponAndSoldForTwentyBucks() {
+		ToWeapons(menu);
+		Tap(menu.pickWeaponButton);
+		Assert.True(menu.levelScreens[0].activeSelf);
+
+		menu.levelScreens[0].SetActive(false);
+		menu.weaponScreen.SetActive(true);
+		Tap(menu.nextWeaponButton);
+		UILabel label = menu.pickWeaponButton.GetComponentInChildren<UILabel>();
+		Assert.Equal("UNLOCK", label.text);
+		Tap(menu.pickWeaponButton);
+		Assert.Equal("20 BONUS $", label.text);
+		Tap(menu.pickWeaponButton);
+		Assert.Equal(10, Bucks);
+		Assert.Equal("20 BONUS $", label.text);
+
+		ACPrefsManager.SetBonusBucks(25);
+		Tap(menu.pickWeaponButton);
+		Assert.Equal(5, Bucks);
+		Assert.Equal("PICK", label.text);
+		Tap(menu.pickWeaponButton);
+		Assert.True(menu.levelScreens[0].activeSelf);
+	}
+
+	[Fact]
+	public void LevelChoiceStepsWithWrapAndShowsTheLevelsBestScore() {
+		ACPrefsManager.SetScore(1, 700);
+		ACPrefsManager.SetScore(2, 1500);
+		ToWeapons(menu);
+		Tap(menu.levelsButton);
+		Assert.True(menu.levelScreens[0].activeSelf);
+		Assert.Equal("Bonus Bucks Tutorial 3", EtceteraAndroid.lastAlertTitle);
+		Assert.Equal("BEST SCORE:\\n700", menu.levelScoreLabels[0].text);
+		Tap(menu.nextLevelButtons[0]);
+		Assert.Equal(2, PlayerPrefs.GetInt("selectedLevel"));
+		Assert.False(menu.levelScreens[0].activeSelf);
+		Assert.StartsWith("BEST SCORE:\\n1500", menu.levelScoreLabels[1].text);
+		Tap(menu.nextLevelButtons[1]);
+		Assert.Equal(1, PlayerPrefs.GetInt("selectedLevel"));
+		Tap(menu.previousLevelButtons[0]);
+		Assert.Equal(2, PlayerPrefs.GetInt("selectedLevel"));
+		Assert.True(menu.levelScreens[1].activeSelf);
+
+		// The weapon screen's LEVELS opens the saved level, with no second tutorial.
+		menu.levelScreens[1].SetActive(false);
+		menu.weaponScreen.SetActive(true);
+		Tap(menu.levelsButton);
+		Assert.True(menu.levelScreens[1].activeSelf);
+		Assert.Equal(3, EtceteraAndroid.alertCount);
+	}
+
+	[Fact]
+	public void LockedLevelShowsLockedTakesTwoClicksToBuyThenRaces() {
+		ToWeapons(menu);
+		Tap(menu.levelsButton);
+		Host.Click(menu.nextLevelButtons[0]);
+		// The lock hides a preview and turns a light off, as a scene may wire it.
+		OnClickBuyWithBucks buy = menu.levelPlayButtons[1].GetComponentInChildren<OnClickBuyWithBucks>();
+		buy.gameObjectToHide = new GameObject("Level 2 Preview");
+		buy.lightToDisable = new GameObject("Level 2 Light").AddComponent<Light>();
+		UILabel label = buy.GetComponent<UILabel>(), best = menu.levelScoreLabels[1];
+		Host.Step(2);
+		Assert.Equal("UNLOCK", label.text);
+		Assert.Equal("BEST SCORE:\\n0\nLOCKED", best.text);
+		Assert.False(buy.gameObjectToHide.activeSelf);
+		Assert.False(buy.lightToDisable.enabled);
+
+		GameObject race = menu.levelPlayButtons[1];
+		Tap(race);
+		Assert.Equal("20 BONUS $", label.text);
+		Tap(race);
+		Assert.Equal(10, Bucks);
+		Assert.True(menu.levelScreens[1].activeSelf);
+
+		ACPrefsManager.IncrementBonusBucks(15);
+		Tap(race);
+		Assert.Equal(5, Bucks);
+		Assert.True(ACPrefsManager.GetItemPurchased("l2"));
+		Assert.Equal("BUY", label.text);
+		Assert.Equal("BEST SCORE:\\n0", best.text);
+		Assert.True(buy.gameObjectToHide.activeSelf);
+		Assert.True(buy.lightToDisable.enabled);
+		Tap(race);
+		Assert.True(menu.loadingScreen.activeSelf);
+		Assert.False(menu.levelScreens[1].activeSelf);
+	}
+
+	/// <summary>
+	/// Stands in for the level server: a loopback HTTP proxy that answers the paths it knows with
+	/// their text and any other with 404, for a few requests and at most 20 seconds.
+	/// </summary>
+	static List<string> ServeLevels(Dictionary<string, string> files, out int port) {
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		List<string> asked = new List<string>();
+		CancellationTokenSource stop = new CancellationTokenSource(TimeSpan.FromSeconds(20));
+		Task.Run(async () => {
+			try {
+				for (int i = 0; i < 4; i++) {
+					using (TcpClient client = await listener.AcceptTcpClientAsync(stop.Token)) {
+						NetworkStream stream = client.GetStream();
+						StreamReader reader = new StreamReader(stream);
+						string url = (await reader.ReadLineAsync()).Split(' ')[1];
+						while (!string.IsNullOrEmpty(await reader.ReadLineAsync())) {
+						}
+						asked.Add(url);
+						bool found = files.TryGetValue(new Uri(url).AbsolutePath, out string body);
+						byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
+						string head = "HTTP/1.1 " + (found ? "200 OK" : "404 Not Found") + "\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n\r\n";
+						await stream.WriteAsync(Encoding.ASCII.GetBytes(head));
+						await stream.WriteAsync(bytes);
+					}
+				}
+			} catch (Exception) {
+				// Stopped by the time limit.
+			} finally {
+				listener.Stop();
+			}
+		});
+		return asked;
+	}
+
+	/// <summary>Opens the loading screen for level 6 with the level server answering these files.</summary>
+	static List<string> DownloadLevel6(Dictionary<string, string> files) {
+		List<string> asked = ServeLevels(files, out int port);
+		IWebProxy proxy = HttpClient.DefaultProxy;
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+		try {
+			PlayerPrefs.SetInt("selectedLevel", 6);
+			Scenes.menu.loadingScreen.SetActive(true);
+			Assert.Equal("DOWNLOADING...", Scenes.menu.loadingLabel.text);
+			Assert.True(Host.RunUntil(() => Scenes.menu.loadingLabel.text != "DOWNLOADING...", 10));
+		} finally {
+			HttpClient.DefaultProxy = proxy;
+		}
+		return asked;
+	}
+
+	[Fact]
+	public void RaceLoadsABundledLevelAndDownloadsAHigherOne() {
+		ToWeapons(menu);
+		Tap(menu.levelsButton);
+		Host.Click(menu.levelPlayButtons[0]);
+		Assert.Equal("LOADING...", menu.loadingLabel.text);
+		Host.Step();
+		Assert.Equal("Level 1", Application.loadedLevelName);
+
+		Host.Register(6, "Level 6", () => new GameObject("Level 6 Track"));
+		Host.Load(0);
+		Host.Step();
+		string server = "http://www.game-levels.example/levels/";
+		List<string> asked = DownloadLevel6(new Dictionary<string, string> { { "/levels/Level6.txt", "3" }, { "/levels/Level6.unity3d", "bundle" } });
+		Assert.Equal(new[] { server + "Level6.txt", server + "Level6.unity3d" }, asked);
+		Assert.Equal("LOADING...", Scenes.menu.loadingLabel.text);
+		Host.Step();
+		Assert.NotNull(GameObject.Find("Level 6 Track"));
+	}
+
+	[Fact]
+	public void FailedDownloadSaysSoAndLoadsNothing() {
+		DownloadLevel6(new Dictionary<string, string> { { "/levels/Level6.txt", "3" } });
+		Assert.Equal("CAN'T DOWNLOAD. EXIT GAME AND RETRY.", menu.loadingLabel.text);
+		Host.Step(10);
+		Assert.Equal("Main Menu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void LabelsShowTheBucksAndTheCareerScore() {
+		ACPrefsManager.SetScore(4200);
+		ACPrefsManager.SetBonusBucks(7);
+		Host.Load(0);
+		Host.Step(2);
+		Assert.Equal("CAREER SCORE:\\n4200", Scenes.menu.scoreLabel.text);
+		Assert.Equal("7", Scenes.menu.bucksLabel.text);
+		Tap(Scenes.menu.playButton);
+		Assert.Equal("12", Scenes.menu.bucksLabel.text);
+	}
+
+	[Fact]
+	public void PanelsShowAndHideWhatTheyName() {
+		GameObject panel = null, close = null, shown = null, hidden = null, more = null;
+		GameObject[] tips = new GameObject[3];
+		Host.Build(() => {
+			panel = Make("Options", null, false);
+			close = Make("Close", panel);
+			close.AddComponent<DisableMenu>().currentObject = panel;
+			shown = Make("Back", null, false);
+			hidden = Make("Bikes Fighting", null);
+			more = Make("More", null);
+			for (int i = 0; i < 3; i++) {
+				tips[i] = Make("Tip " + i, panel);
+			}
+			panel.AddComponent<SetActiveOnEnable>().gameObj = shown;
+			panel.AddComponent<SetInactiveOnlyOnEnable>().gameObj = hidden;
+			panel.AddComponent<SetInactiveOnEnableActiveOnClick>().gameObj = more;
+			panel.AddComponent<RandomOnEnable>().gameObjs = tips;
+		});
+		for (int round = 0; round < 2; round++) {
+			panel.SetActive(true);
+			Assert.True(shown.activeSelf && !hidden.activeSelf && !more.activeSelf);
+			Assert.Single(tips, t => t.activeSelf);
+			Tap(panel);
+			Assert.True(more.activeSelf);
+			Tap(close);
+			Assert.True(!panel.activeSelf && hidden.activeSelf && shown.activeSelf);
+		}
+
+		Tap(menu.playButton);
+		GameObject plus = menu.statButtons[0];
+		plus.SendMessage("OnPress", true);
+		Assert.Equal(new Vector3(0.98f, 0.98f, 1), plus.transform.localScale);
+		plus.SendMessage("OnPress", false);
+		Assert.Equal(Vector3.one, plus.transform.localScale);
+	}
+
+	[Fact]
+	public void QualityButtonsInitAndExits() {
+		GameObject options = null, done = null, gameCenter = null, quit = null, site = null;
+		GameObject[] qualities = new GameObject[3];
+		MainMenuManager manager = null;
+		Host.Build(() => {
+			options = Make("Quality", null);
+			done = Make("Options", null, false);
+			for (int i = 0; i < 3; i++) {
+				qualities[i] = Make("Quality " + i, options);
+				SetQuality set = qualities[i].AddComponent<SetQuality>();
+				set.quality = (SetQuality.ACQuality)i;
+				set.currentObject = options;
+				set.nextObject = done;
+			}
+			gameCenter = Make("Game Center", menu.mainScreen);
+			gameCenter.AddComponent<OnClickGameCenter>();
+			quit = Make("Quit", menu.mainScreen);
+			quit.AddComponent<OnClickQuit>();
+			site = Make("Website", menu.mainScreen);
+			site.AddComponent<OnClickURL>().URL = "http://example.com/";
+			manager = Make("Main Menu Manager", null).AddComponent<MainMenuManager>();
+		});
+		int[] levels = { 4, 3, 0 };
+		for (int i = 0; i < 3; i++) {
+			done.SetActive(false);
+			options.SetActive(true);
+			Tap(qualities[i]);
+			Assert.Equal(levels[i], QualitySettings.GetQualityLevel());
+			Assert.Equal(3 - i, PlayerPrefs.GetInt("Quality"));
+			Assert.True(done.activeSelf && !options.activeSelf);
+		}
+		string[] presses = { "OnPressedHigh", "OnPressMedium", "OnPressedLow" };
+		for (int i = 0; i < 3; i++) {
+			manager.SendMessage(presses[i]);
+			Assert.Equal(3 - i, QualitySettings.GetQualityLevel());
+		}
+
+		Assert.False(gameCenter.activeSelf);
+		Tap(quit);
+		Tap(site);
+		Assert.Equal(1, Application.quits);
+		Assert.Equal(new[] { "http://example.com/" }, Application.openedURLs);
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Host.Step(2);
+		Assert.False(quit.activeSelf);
+		Input.Hold("escape", true);
+		Host.Step();
+		Input.Hold("escape", false);
+		Host.Step();
+		Assert.Equal(2, Application.quits);
+
+		// The menu applies the saved quality, starts the services and takes the banner down.
+		Globals.showAds();
+		Host.Load(0);
+		Host.Step();
+		Assert.Equal(0, QualitySettings.GetQualityLevel());
+		Assert.Equal(Globals.androidDeveloperPortalPublicKey, GoogleIAB.lastInitKey);
+		Assert.Equal(2, MobclixAndroid.fullScreenRequested);
+		Assert.Equal(2, FlurryAndroid.sessionCount);
+		Assert.Equal(0, PlayerPrefs.GetInt("enableGameCenter"));
+		Assert.False(MobclixAndroid.bannerShown);
 	}
 }
