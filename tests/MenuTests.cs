@@ -1,12 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -289,56 +282,15 @@ public class MenuTests {
 		Assert.False(menu.levelScreens[1].activeSelf);
 	}
 
-	/// <summary>
-	/// Stands in for the level server: a loopback HTTP proxy that answers the paths it knows with
-	/// their text and any other with 404, for a few requests and at most 20 seconds.
-	/// </summary>
-	static List<string> ServeLevels(Dictionary<string, string> files, out int port) {
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		List<string> asked = new List<string>();
-		CancellationTokenSource stop = new CancellationTokenSource(TimeSpan.FromSeconds(20));
-		Task.Run(async () => {
-			try {
-				for (int i = 0; i < 4; i++) {
-					using (TcpClient client = await listener.AcceptTcpClientAsync(stop.Token)) {
-						NetworkStream stream = client.GetStream();
-						StreamReader reader = new StreamReader(stream);
-						string url = (await reader.ReadLineAsync()).Split(' ')[1];
-						while (!string.IsNullOrEmpty(await reader.ReadLineAsync())) {
-						}
-						asked.Add(url);
-						bool found = files.TryGetValue(new Uri(url).AbsolutePath, out string body);
-						byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
-						string head = "HTTP/1.1 " + (found ? "200 OK" : "404 Not Found") + "\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n\r\n";
-						await stream.WriteAsync(Encoding.ASCII.GetBytes(head));
-						await stream.WriteAsync(bytes);
-					}
-				}
-			} catch (Exception) {
-				// Stopped by the time limit.
-			} finally {
-				listener.Stop();
-			}
-		});
-		return asked;
-	}
-
 	/// <summary>Opens the loading screen for level 6 with the level server answering these files.</summary>
-	static List<string> DownloadLevel6(Dictionary<string, string> files) {
-		List<string> asked = ServeLevels(files, out int port);
-		IWebProxy proxy = HttpClient.DefaultProxy;
-		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
-		try {
+	static string[] DownloadLevel6(Dictionary<string, byte[]> files) {
+		using (LoopbackServer server = new LoopbackServer(files, 4)) {
 			PlayerPrefs.SetInt("selectedLevel", 6);
 			Scenes.menu.loadingScreen.SetActive(true);
 			Assert.Equal("DOWNLOADING...", Scenes.menu.loadingLabel.text);
 			Assert.True(Host.RunUntil(() => Scenes.menu.loadingLabel.text != "DOWNLOADING...", 10));
-		} finally {
-			HttpClient.DefaultProxy = proxy;
+			return server.Requests;
 		}
-		return asked;
 	}
 
 	[Fact]
@@ -354,8 +306,8 @@ public class MenuTests {
 		Host.Load(0);
 		Host.Step();
 		string server = "http://www.game-levels.example/levels/";
-		List<string> asked = DownloadLevel6(new Dictionary<string, string> { { "/levels/Level6.txt", "3" }, { "/levels/Level6.unity3d", "bundle" } });
-		Assert.Equal(new[] { server + "Level6.txt", server + "Level6.unity3d" }, asked);
+		string[] asked = DownloadLevel6(new Dictionary<string, byte[]> { { "/levels/Level6.txt", Encoding.ASCII.GetBytes("3") }, { "/levels/Level6.unity3d", new byte[8] } });
+		Assert.Equal(new[] { "GET " + server + "Level6.txt", "GET " + server + "Level6.unity3d" }, asked);
 		Assert.Equal("LOADING...", Scenes.menu.loadingLabel.text);
 		Host.Step();
 		Assert.NotNull(GameObject.Find("Level 6 Track"));
@@ -363,7 +315,7 @@ public class MenuTests {
 
 	[Fact]
 	public void FailedDownloadSaysSoAndLoadsNothing() {
-		DownloadLevel6(new Dictionary<string, string> { { "/levels/Level6.txt", "3" } });
+		DownloadLevel6(new Dictionary<string, byte[]> { { "/levels/Level6.txt", Encoding.ASCII.GetBytes("3") } });
 		Assert.Equal("CAN'T DOWNLOAD. EXIT GAME AND RETRY.", menu.loadingLabel.text);
 		Host.Step(10);
 		Assert.Equal("Main Menu", Application.loadedLevelName);

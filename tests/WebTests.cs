@@ -1,14 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -52,128 +46,56 @@ public class WebTests {
 			web.m_guiText = new GameObject("Name").AddComponent<GUIText>();
 			web.m_guiTexture = new GameObject("Photo").AddComponent<GUITexture>();
 		});
-		IWebProxy proxy = HttpClient.DefaultProxy;
-		using (LoopbackServer server = new LoopbackServer(5, 20)) {
-			try {
-				HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.port);
-				Host.Step();
-				Assert.Equal(new[] { "RequestFacebookProfile" }, Application.externalCalls);
-				web.gameObject.SendMessage("SetFacebookProfileName", "Ann Rider");
-				Assert.Equal("Ann Rider", web.m_guiText.text);
+		using (LoopbackServer server = new LoopbackServer(new Dictionary<string, byte[]> { { "/photo.png", Png(3, 2) } }, 5)) {
+			Host.Step();
+			Assert.Equal(new[] { "RequestFacebookProfile" }, Application.externalCalls);
+			web.gameObject.SendMessage("SetFacebookProfileName", "Ann Rider");
+			Assert.Equal("Ann Rider", web.m_guiText.text);
 
-				// A failed download leaves the photo as it was.
-				string site = "http://127.0.0.1:" + server.port;
-				web.gameObject.SendMessage("SetFacebookProfilePhoto", site + "/missing.png");
-				Host.RunUntil(() => false, 3);
-				Assert.Null(web.m_guiTexture.texture);
-				web.gameObject.SendMessage("SetFacebookProfilePhoto", site + "/photo.png");
-				Assert.True(Host.RunUntil(() => web.m_guiTexture.texture != null, 10));
-				Assert.Equal(new Rect(0, 0, 3, 2), web.m_guiTexture.pixelInset);
+			// A failed download leaves the photo as it was.
+			string site = "http://127.0.0.1:" + server.port;
+			web.gameObject.SendMessage("SetFacebookProfilePhoto", site + "/missing.png");
+			Host.RunUntil(() => false, 3);
+			Assert.Null(web.m_guiTexture.texture);
+			web.gameObject.SendMessage("SetFacebookProfilePhoto", site + "/photo.png");
+			Assert.True(Host.RunUntil(() => web.m_guiTexture.texture != null, 10));
+			Assert.Equal(new Rect(0, 0, 3, 2), web.m_guiTexture.pixelInset);
 
-				Host.ClickAt(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f + 12));
-				Assert.True(Host.RunUntil(() => server.Requests.Length == 3, 10));
-				Assert.Equal("POST http://www.wallpost.example/unityfacebook/publishtowall.php description=Come+play&msg=PLACE+MESSAGE+HERE", server.Requests[2]);
-			} finally {
-				HttpClient.DefaultProxy = proxy;
-			}
+			Host.ClickAt(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f + 12));
+			Assert.True(Host.RunUntil(() => server.Requests.Length == 3, 10));
+			Assert.Equal("POST http://www.wallpost.example/unityfacebook/publishtowall.php description=Come+play&msg=PLACE+MESSAGE+HERE", server.Requests[2]);
 		}
 	}
 
-	/// <summary>
-	/// Answers plain requests and a proxy's absolute-URI ones, one connection each, until it has
-	/// answered maxRequests or the seconds are up: "/photo.png" is a 3 x 2 PNG, any other GET a
-	/// 404, a POST 200. Requests keeps "METHOD target body" for each.
-	/// </summary>
-	sealed class LoopbackServer : IDisposable {
-		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		readonly CancellationTokenSource stop;
-		readonly List<string> requests = new List<string>();
-		public readonly int port;
-
-		public LoopbackServer(int maxRequests, int seconds) {
-			listener.Start();
-			port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			stop = new CancellationTokenSource(TimeSpan.FromSeconds(seconds));
-			Task.Run(() => Serve(maxRequests));
+	/// <summary>A black RGB image: signature, IHDR, IDAT of zlib'd rows, IEND.</summary>
+	static byte[] Png(int width, int height) {
+		MemoryStream png = new MemoryStream();
+		png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
+		Chunk(png, "IHDR", BigEndian(width).Concat(BigEndian(height)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
+		MemoryStream rows = new MemoryStream();
+		using (ZLibStream z = new ZLibStream(rows, CompressionLevel.Optimal, true)) {
+			z.Write(new byte[height * (1 + 3 * width)]);
 		}
+		Chunk(png, "IDAT", rows.ToArray());
+		Chunk(png, "IEND", new byte[0]);
+		return png.ToArray();
+	}
 
-		public string[] Requests {
-			get {
-				lock (requests) {
-					return requests.ToArray();
-				}
+	static void Chunk(Stream png, string type, byte[] data) {
+		byte[] typed = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+		uint crc = 0xFFFFFFFF;
+		foreach (byte b in typed) {
+			crc ^= b;
+			for (int k = 0; k < 8; k++) {
+				crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
 			}
 		}
+		png.Write(BigEndian(data.Length));
+		png.Write(typed);
+		png.Write(BigEndian((int)~crc));
+	}
 
-		async Task Serve(int maxRequests) {
-			try {
-				for (int i = 0; i < maxRequests; i++) {
-					using (TcpClient client = await listener.AcceptTcpClientAsync(stop.Token)) {
-						client.ReceiveTimeout = 5000;
-						Answer(client.GetStream());
-					}
-				}
-			} catch (Exception e) when (e is OperationCanceledException || e is IOException || e is SocketException) {
-			} finally {
-				listener.Stop();
-			}
-		}
-
-		void Answer(NetworkStream stream) {
-			StreamReader reader = new StreamReader(stream, Encoding.ASCII);
-			string[] request = reader.ReadLine().Split(' ');
-			int length = 0;
-			for (string line = reader.ReadLine(); !string.IsNullOrEmpty(line); line = reader.ReadLine()) {
-				if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) {
-					length = int.Parse(line.Substring(15).Trim());
-				}
-			}
-			char[] body = new char[length];
-			reader.ReadBlock(body, 0, length);
-			lock (requests) {
-				requests.Add(request[0] + " " + request[1] + (length > 0 ? " " + new string(body) : ""));
-			}
-			string path = request[1].StartsWith("http") ? new Uri(request[1]).AbsolutePath : request[1];
-			byte[] content = path == "/photo.png" ? Png(3, 2) : new byte[0];
-			string status = request[0] == "GET" && content.Length == 0 ? "404 Not Found" : "200 OK";
-			stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n"));
-			stream.Write(content);
-		}
-
-		public void Dispose() {
-			stop.Cancel();
-		}
-
-		/// <summary>A black RGB image: signature, IHDR, IDAT of zlib'd rows, IEND.</summary>
-		static byte[] Png(int width, int height) {
-			MemoryStream png = new MemoryStream();
-			png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
-			Chunk(png, "IHDR", BigEndian(width).Concat(BigEndian(height)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
-			MemoryStream rows = new MemoryStream();
-			using (ZLibStream z = new ZLibStream(rows, CompressionLevel.Optimal, true)) {
-				z.Write(new byte[height * (1 + 3 * width)]);
-			}
-			Chunk(png, "IDAT", rows.ToArray());
-			Chunk(png, "IEND", new byte[0]);
-			return png.ToArray();
-		}
-
-		static void Chunk(Stream png, string type, byte[] data) {
-			byte[] typed = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-			uint crc = 0xFFFFFFFF;
-			foreach (byte b in typed) {
-				crc ^= b;
-				for (int k = 0; k < 8; k++) {
-					crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-				}
-			}
-			png.Write(BigEndian(data.Length));
-			png.Write(typed);
-			png.Write(BigEndian((int)~crc));
-		}
-
-		static byte[] BigEndian(int value) {
-			return new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
-		}
+	static byte[] BigEndian(int value) {
+		return new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
 	}
 }
