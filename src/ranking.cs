@@ -351,6 +351,7 @@ public class ranking : MonoBehaviour
 			{
 				m_iCheckpoints++;
 				trackCheckpoint = iLapStartCheckpoint;
+				passedWaypoints[m_iLap-1].Add(iLapStartCheckpoint);
 				// The lap advances when the passed total reaches Count × lap, e.g. 20 with 10
 				// waypoints on lap 2.
 				if (m_iCheckpoints>=m_Waypoints.Count*m_iLap)
@@ -367,7 +368,6 @@ public class ranking : MonoBehaviour
 					levelControl.ResetCheckpointTime(true);
 				}
 				
-				passedWaypoints[m_iLap-1].Add(iLapStartCheckpoint);
 			}
 		}
 	}
