@@ -201,7 +201,6 @@ public class LevelScene {
 	void BuildOpponent() {
 		GameObject bike = Make("Opponent", null);
 		bike.tag = "Enemy";
-		bike.transform.position = new Vector3(6, 0.5f, -10);
 		bike.AddComponent<BoxCollider>().size = new Vector3(1, 1, 2);
 		opponent = bike.AddComponent<ACComputerControl>();
 		opponent.waypointContainer = waypoints;
@@ -222,6 +221,7 @@ public class LevelScene {
 		enemy.m_CrashSound = rider.AddComponent<AudioSource>();
 		enemy.m_HealthBar = Make("Opponent Health", bike.transform);
 		Make("Opponent Health Slider", enemy.m_HealthBar.transform).AddComponent<UISlider>();
+		bike.transform.position = new Vector3(6, 0.5f, -10);
 	}
 
 	static GameObject Make(string name, Transform parent, bool active = true) {
