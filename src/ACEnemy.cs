@@ -100,6 +100,7 @@ public class ACEnemy : MonoBehaviour
 			
 			// start the crash timer
 			curCrashTime = 0;
+			actualCrashTime = crashTime;
 		}
 	}
 	
@@ -127,7 +128,6 @@ public class ACEnemy : MonoBehaviour
 			}
 			else if(m_iHitPoints == 1)
 			{
-				actualCrashTime = crashTime;
 				Crash();
 			}
 			else
