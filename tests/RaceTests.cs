@@ -289,11 +289,13 @@ public class RaceTests {
 		Assert.NotEqual(blue, bar.color.b);
 		Assert.InRange(bar.color.b, 0.5f, 1f);
 
+		int lives = Shown(level.lives.extraLives);
+		Assert.True(Host.RunUntil(() => GameObject.FindWithTag("player"), 5));
 		GameObject wall = Place("Wall", 0, false);
 		wall.AddComponent<ACRagdollTrigger>().IsTrigger = false;
 		Host.Collide(GameObject.FindWithTag("player"), wall, new Vector3(0, 0, 20));
 		Host.Step();
-		Assert.Equal(2, Shown(level.lives.extraLives));
+		Assert.Equal(lives - 1, Shown(level.lives.extraLives));
 	}
 
 	void MoveBike(float z) {
