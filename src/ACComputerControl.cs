@@ -126,15 +126,15 @@ public class ACComputerControl : MonoBehaviour {
 				if(currentWaypoint + 1 < waypoints.Count || doLaps){
 					currentWaypoint++;
 					trackCheckpoint = waypoint;
-					// Crossing a multiple of the waypoint count starts a new lap, and the new
-					// lap's passed-set is added before the Add below.
+					passedWaypoints[lap-1].Add(waypoint);
+					// Crossing a multiple of the waypoint count starts a new lap with a new
+					// passed-set.
 					if( currentWaypoint >= (waypoints.Count * lap) ){
 						++lap;
 						if( passedWaypoints.Count == (lap-1) ){
 							passedWaypoints.Add(new List<int>());
 						}
 					}
-					passedWaypoints[lap-1].Add(waypoint);
 				}else if(!doLaps && currentWaypoint + 1 >= waypoints.Count){
 					stopMoving = true;
 				}

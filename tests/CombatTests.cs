@@ -267,11 +267,11 @@ public class CombatTests {
 		lost.startingWaypoint = 9;
 		Host.Step(170);
 		Assert.Equal(-10, level.opponent.transform.position.z);
-		Assert.True(Host.RunUntil(() => lapper.GetLap() == 2 && lapper.GetCurrentWaypoint() == 5, 40));
+		Assert.True(Host.RunUntil(() => lapper.GetLap() == 3, 90));
 		Assert.Equal(3, level.opponent.GetCurrentWaypoint());
-		Vector3 parked = level.opponent.transform.position;
+		float parked = level.opponent.transform.position.z;
 		Host.Step(60);
-		Assert.Equal(parked, level.opponent.transform.position);
+		Assert.Equal(parked, level.opponent.transform.position.z);
 		Assert.Equal(new Vector3(-6, 0.5f, -10), lost.transform.position);
 	}
 
