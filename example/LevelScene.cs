@@ -200,7 +200,6 @@ public class LevelScene {
 
 	void BuildOpponent() {
 		GameObject bike = Make("Opponent", null);
-		bike.tag = "Enemy";
 		bike.AddComponent<BoxCollider>().size = new Vector3(1, 1, 2);
 		opponent = bike.AddComponent<ACComputerControl>();
 		opponent.waypointContainer = waypoints;
@@ -210,6 +209,7 @@ public class LevelScene {
 		opponent.RearLeftWheel = Wheel("Wheel RL", bike, new Vector3(-0.3f, -0.5f, -0.8f));
 		opponent.RearRightWheel = Wheel("Wheel RR", bike, new Vector3(0.3f, -0.5f, -0.8f));
 		GameObject rider = Make("Opponent Rider", bike.transform);
+		rider.AddComponent<BoxCollider>();
 		Animation clips = rider.AddComponent<Animation>();
 		foreach (string clip in riderClips) {
 			Host.AddClip(clips, clip, 1, clip == "drive-loop" ? WrapMode.Loop : WrapMode.Once);

@@ -333,17 +333,20 @@ public class CombatTests {
 	}
 
 	[Fact]
-	public void TwoEnemiesCrashTogetherAndComeBackAfterTheirCrashTimeWhileRespawnsRemain() {
+	public void TwoEnemiesCrashTogetherAboveTheirSpeedAndComeBackAfterTheirCrashTimeWhileRespawnsRemain() {
 		Race();
 		ACComputerControl second = Opponent(new Vector3(6, 0.5f, -13));
 		ACEnemy other = second.GetComponentInChildren<ACEnemy>();
 		Host.Step(300);
+		// A slow bump crashes nobody.
+		Host.Collide(level.enemy.gameObject, other.gameObject, new Vector3(0, 0, 25));
+		Assert.False(level.enemy.HasCrashed() || other.HasCrashed());
 		for (int round = 1; round <= 3; round++) {
-			Host.Collide(level.opponent.gameObject, second.gameObject, new Vector3(0, 0, 40));
+			Host.Collide(level.enemy.gameObject, other.gameObject, new Vector3(0, 0, 40));
 			Assert.True(level.enemy.HasCrashed() && other.HasCrashed());
 			// A bump while down does not make the crash last longer.
 			Host.Step(150);
-			Host.Collide(level.opponent.gameObject, second.gameObject, new Vector3(0, 0, 40));
+			Host.Collide(level.enemy.gameObject, other.gameObject, new Vector3(0, 0, 40));
 			Host.Step(145);
 			Assert.True(level.enemy.HasCrashed() && other.HasCrashed());
 			Host.Step(10);
