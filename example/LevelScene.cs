@@ -45,7 +45,7 @@ public class LevelScene {
 			box.isTrigger = true;
 			box.size = new Vector3(60, 20, 4);
 			w.AddComponent<MeshRenderer>().material = new Material();
-			if (i == 1) {
+			if (i % 2 == 1) {
 				w.AddComponent<ACCheckpoint>();
 			}
 			s.waypointObjects[i] = w;
