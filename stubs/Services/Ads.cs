@@ -14,15 +14,11 @@ public enum MobclixAdPlacement {
 public static class MobclixAndroid {
 
 	public static bool bannerShown { get; private set; }
-	public static MobclixAndroidAd bannerSize { get; private set; }
-	public static MobclixAdPlacement bannerPlacement { get; private set; }
 	public static int fullScreenRequested { get; private set; }
 	public static int fullScreenShown { get; private set; }
 
 	public static void createBanner(MobclixAndroidAd size, MobclixAdPlacement placement) {
 		bannerShown = true;
-		bannerSize = size;
-		bannerPlacement = placement;
 	}
 
 	public static void destroyBanner() {
@@ -39,8 +35,6 @@ public static class MobclixAndroid {
 
 	internal static void HostReset() {
 		bannerShown = false;
-		bannerSize = default(MobclixAndroidAd);
-		bannerPlacement = default(MobclixAdPlacement);
 		fullScreenRequested = 0;
 		fullScreenShown = 0;
 	}

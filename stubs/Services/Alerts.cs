@@ -6,23 +6,17 @@ public static class EtceteraAndroid {
 	private static readonly List<string> titles = new List<string>();
 
 	public static string lastAlertTitle { get; private set; }
-	public static string lastAlertMessage { get; private set; }
-	public static string lastAlertButton { get; private set; }
 	public static int alertCount { get; private set; }
 	public static List<string> alertTitles { get { return titles; } }
 
 	public static void showAlert(string title, string message, string positiveButton) {
 		lastAlertTitle = title;
-		lastAlertMessage = message;
-		lastAlertButton = positiveButton;
 		alertCount++;
 		titles.Add(title);
 	}
 
 	internal static void HostReset() {
 		lastAlertTitle = null;
-		lastAlertMessage = null;
-		lastAlertButton = null;
 		alertCount = 0;
 		titles.Clear();
 	}
@@ -30,19 +24,13 @@ public static class EtceteraAndroid {
 
 public static class FlurryAndroid {
 
-	public static bool sessionStarted { get; private set; }
 	public static int sessionCount { get; private set; }
-	public static string sessionApiKey { get; private set; }
 
 	public static void onStartSession(string apiKey, bool initializeAdSupport, bool enableTestAds) {
-		sessionStarted = true;
 		sessionCount++;
-		sessionApiKey = apiKey;
 	}
 
 	internal static void HostReset() {
-		sessionStarted = false;
 		sessionCount = 0;
-		sessionApiKey = null;
 	}
 }

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 
 	public enum WrapMode {
-		Default = 0,
 		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8
@@ -19,9 +17,6 @@ namespace UnityEngine {
 	public class AnimationClip : Object {
 		public float length;
 		public WrapMode wrapMode = WrapMode.Once;
-
-		public AnimationClip() {
-		}
 
 		public AnimationClip(string name, float length, WrapMode wrapMode) {
 			this.name = name;

@@ -14,31 +14,20 @@ namespace UnityEngine {
 			get { return gameObjectField.transform; }
 		}
 
-		public string tag {
-			get { return gameObjectField.tag; }
-			set { gameObjectField.tag = value; }
-		}
-
 		public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObjectField.GetComponent<T>(); }
 		public Component GetComponent(string type) { return gameObjectField.GetComponent(type); }
-		public T[] GetComponents<T>() where T : Component { return gameObjectField.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return gameObjectField.GetComponentInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return gameObjectField.GetComponentsInChildren(type); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObjectField.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
 
 		public Renderer renderer { get { return gameObjectField.renderer; } }
 		public Rigidbody rigidbody { get { return gameObjectField.rigidbody; } }
 		public Collider collider { get { return gameObjectField.collider; } }
 		public Animation animation { get { return gameObjectField.animation; } }
 		public AudioSource audio { get { return gameObjectField.audio; } }
-		public Camera camera { get { return gameObjectField.camera; } }
-		public GUIText guiText { get { return gameObjectField.guiText; } }
-		public GUITexture guiTexture { get { return gameObjectField.guiTexture; } }
-		public Light light { get { return gameObjectField.light; } }
 	}
 
 	public class Behaviour : Component {

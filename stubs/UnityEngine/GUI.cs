@@ -20,17 +20,9 @@ namespace UnityEngine {
 			return Host.TakeClick(position);
 		}
 
-		public static bool Button(Rect position, string text, GUIStyle style) {
-			return Button(position, text);
-		}
-
 		public static bool Button(Rect position, Texture image) {
 			Host.Drew(image);
 			return Host.TakeClick(position);
-		}
-
-		public static bool Button(Rect position, Texture image, GUIStyle style) {
-			return Button(position, image);
 		}
 
 		public static void Label(Rect position, string text) {
@@ -42,10 +34,6 @@ namespace UnityEngine {
 		}
 
 		public static void Label(Rect position, Texture image) {
-			Host.Drew(image);
-		}
-
-		public static void Label(Rect position, Texture image, GUIStyle style) {
 			Host.Drew(image);
 		}
 

@@ -133,8 +133,8 @@ namespace UnityEngine {
 			Collider ca = ColliderOf(a), cb = ColliderOf(b);
 			Vector3 point, normal;
 			Contact(a, ca, b, cb, out point, out normal);
-			Collision forA = MakeCollision(b, cb, ca, point, normal, relativeVelocity);
-			Collision forB = MakeCollision(a, ca, cb, point, -normal, -relativeVelocity);
+			Collision forA = MakeCollision(b, cb, point, normal, relativeVelocity);
+			Collision forB = MakeCollision(a, ca, point, -normal, -relativeVelocity);
 			a.SendMessage(message, forA);
 			b.SendMessage(message, forB);
 		}
@@ -144,10 +144,9 @@ namespace UnityEngine {
 			return c != null ? c : go.GetComponentInChildren<Collider>();
 		}
 
-		static Collision MakeCollision(GameObject other, Collider otherCollider, Collider own, Vector3 point, Vector3 normal, Vector3 relativeVelocity) {
+		static Collision MakeCollision(GameObject other, Collider otherCollider, Vector3 point, Vector3 normal, Vector3 relativeVelocity) {
 			Collision c = new Collision();
 			c.gameObject = other;
-			c.transform = other.transform;
 			c.collider = otherCollider;
 			Rigidbody rb = other.GetComponent<Rigidbody>();
 			c.rigidbody = rb != null ? rb : (otherCollider != null ? otherCollider.attachedRigidbody : null);
@@ -155,8 +154,6 @@ namespace UnityEngine {
 			ContactPoint contact = new ContactPoint();
 			contact.point = point;
 			contact.normal = normal;
-			contact.thisCollider = own;
-			contact.otherCollider = otherCollider;
 			c.contacts = new ContactPoint[] { contact };
 			return c;
 		}

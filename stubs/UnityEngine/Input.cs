@@ -4,23 +4,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
+	// The engine's values: 0, the default, stays no key and no moving touch.
 	public enum KeyCode {
-		None,
-		Escape,
-		R
+		R = 114
 	}
 
 	public enum TouchPhase {
-		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Moved = 1
 	}
 
 	public struct Touch {
-		public int fingerId;
-		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
@@ -33,7 +26,6 @@ namespace UnityEngine {
 		static HashSet<string> up = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
 		public static Vector3 acceleration;
-		public static Vector3 mousePosition;
 		/// <summary>The touches of the coming frame; the host fills them and they are cleared after it.</summary>
 		public static List<Touch> touches = new List<Touch>();
 
@@ -45,7 +37,6 @@ namespace UnityEngine {
 			up.Clear();
 			touches.Clear();
 			acceleration = Vector3.zero;
-			mousePosition = Vector3.zero;
 		}
 
 		/// <summary>Host: sets an axis until it is set again.</summary>
@@ -84,10 +75,6 @@ namespace UnityEngine {
 
 		public static bool GetButtonDown(string buttonName) {
 			return down.Contains(buttonName);
-		}
-
-		public static bool GetKey(string name) {
-			return held.Contains(name);
 		}
 
 		public static bool GetKey(KeyCode key) {

@@ -6,16 +6,9 @@ namespace UnityEngine {
 
 	[Flags]
 	public enum RigidbodyConstraints {
-		None = 0,
 		FreezePositionX = 2,
 		FreezePositionY = 4,
-		FreezePositionZ = 8,
-		FreezeRotationX = 16,
-		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126
+		FreezePositionZ = 8
 	}
 
 	// An axis-aligned box in world space.
@@ -37,25 +30,15 @@ namespace UnityEngine {
 			center = min + extents;
 		}
 
-		public bool Contains(Vector3 point) {
-			Vector3 a = min, b = max;
-			return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
-		}
-
 		public bool Intersects(Bounds other) {
 			Vector3 a = min, b = max, c = other.min, d = other.max;
 			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
-		}
-
-		public override string ToString() {
-			return "Center: " + center + ", Extents: " + extents;
 		}
 	}
 
 	public struct JointSpring {
 		public float spring;
 		public float damper;
-		public float targetPosition;
 	}
 
 	public struct WheelFrictionCurve {
@@ -69,17 +52,12 @@ namespace UnityEngine {
 	public struct ContactPoint {
 		public Vector3 point;
 		public Vector3 normal;
-		public Collider thisCollider;
-		public Collider otherCollider;
 	}
 
 	public struct RaycastHit {
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
-		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	// What OnCollisionEnter / OnCollisionExit receive: the other object of the pair.
@@ -87,7 +65,6 @@ namespace UnityEngine {
 		public Collider collider;
 		public Rigidbody rigidbody;
 		public GameObject gameObject;
-		public Transform transform;
 		public ContactPoint[] contacts = new ContactPoint[0];
 		public Vector3 relativeVelocity;
 	}
@@ -97,7 +74,6 @@ namespace UnityEngine {
 		private Vector3 m_AngularVelocity;
 		private Vector3 m_Force;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public float mass = 1f;
 		public Vector3 centerOfMass;
 		public bool isKinematic;
@@ -111,10 +87,6 @@ namespace UnityEngine {
 		// Applied as velocity += force / mass * dt at the next physics step.
 		public void AddForce(Vector3 force) {
 			m_Force += force;
-		}
-
-		public void AddForce(float x, float y, float z) {
-			AddForce(new Vector3(x, y, z));
 		}
 
 		internal void Step(float dt) {
@@ -183,14 +155,9 @@ namespace UnityEngine {
 					hitInfo.point = point;
 					hitInfo.normal = normal;
 					hitInfo.distance = t;
-					hitInfo.collider = other;
 				}
 			}
 			return found;
-		}
-
-		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo) {
-			return SweepTest(direction, out hitInfo, Mathf.Infinity);
 		}
 	}
 
@@ -254,17 +221,10 @@ namespace UnityEngine {
 	// A wheel: its state is the host's to set; its bounds are empty and never overlap anything.
 	public class WheelCollider : Collider {
 		public bool isGrounded;
-		public Vector3 center;
-		public float radius = 0.5f;
 		public float suspensionDistance = 0.3f;
 		public JointSpring suspensionSpring;
 		public WheelFrictionCurve forwardFriction;
 		public WheelFrictionCurve sidewaysFriction;
-		public float mass = 1f;
-		public float motorTorque;
-		public float brakeTorque;
-		public float steerAngle;
-		public float rpm;
 
 		internal override bool LocalBox(out Vector3 center, out Vector3 size) {
 			center = Vector3.zero;
@@ -274,33 +234,6 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		public const int IgnoreRaycastLayer = 4;
-		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
-
-		public static bool Raycast(Vector3 origin, Vector3 direction) {
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) {
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, distance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) {
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) {
-			return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) {
-			return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers);
-		}
-
 		// The nearest solid collider whose bounds the ray enters within distance; a box holding the origin is skipped.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) {
 			hitInfo = new RaycastHit();
@@ -325,7 +258,6 @@ namespace UnityEngine {
 				hitInfo.point = origin + dir * t;
 				hitInfo.normal = FaceNormal(dir, axis);
 				hitInfo.distance = t;
-				hitInfo.collider = c;
 			}
 			return found;
 		}

@@ -95,10 +95,6 @@ namespace UnityEngine {
 			this = LookRotation(view, Vector3.up);
 		}
 
-		public void SetLookRotation(Vector3 view, Vector3 up) {
-			this = LookRotation(view, up);
-		}
-
 		public static Quaternion Inverse(Quaternion q) {
 			float n = Dot(q, q);
 			if (n == 0f) return q;

@@ -28,11 +28,6 @@ namespace UnityEngine {
 
 		public Vector2 center { get { return new Vector2(x + _width / 2f, y + _height / 2f); } }
 
-		// Min edges are inside, max edges are not.
-		public bool Contains(Vector2 point) {
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
 		public override string ToString() {
 			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 		}

@@ -94,11 +94,6 @@ namespace UnityEngine {
 			offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
 
-		public Vector2 mainTextureOffset {
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
-		}
-
 		public void SetTextureOffset(string propertyName, Vector2 offset) {
 			offsets[propertyName] = offset;
 		}
@@ -247,23 +242,11 @@ namespace UnityEngine {
 	public class Light : Behaviour {
 	}
 
-	/// <summary>No particles: Play sets isPlaying and Stop clears it. Loops by default, as in the engine.</summary>
-	public class ParticleSystem : Component, ICopyHook {
+	/// <summary>No particles: Play does nothing. Loops by default, as in the engine.</summary>
+	public class ParticleSystem : Component {
 		public bool loop = true;
-		bool playing;
-
-		public bool isPlaying { get { return playing; } }
 
 		public void Play() {
-			playing = true;
-		}
-
-		public void Stop() {
-			playing = false;
-		}
-
-		void ICopyHook.AfterCopy(Component original) {
-			playing = false;
 		}
 	}
 

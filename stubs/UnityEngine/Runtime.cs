@@ -7,8 +7,6 @@ namespace UnityEngine {
 
 	public enum RuntimePlatform {
 		LinuxPlayer,
-		WindowsPlayer,
-		OSXPlayer,
 		IPhonePlayer,
 		Android
 	}
@@ -61,10 +59,6 @@ namespace UnityEngine {
 
 		public static float GetStreamProgressForLevel(int levelIndex) {
 			return Host.IsRegistered(levelIndex) ? 1 : 0;
-		}
-
-		public static float GetStreamProgressForLevel(string levelName) {
-			return Host.IsRegistered(levelName) ? 1 : 0;
 		}
 
 		public static void OpenURL(string url) {
@@ -174,10 +168,7 @@ namespace UnityEngine {
 	}
 
 	public static class Handheld {
-		public static int vibrations;
-
 		public static void Vibrate() {
-			vibrations++;
 		}
 	}
 

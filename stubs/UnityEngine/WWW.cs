@@ -25,7 +25,7 @@ namespace UnityEngine {
 	/// run; a coroutine that yields it waits until isDone. Until then error is null and the body
 	/// is empty.
 	/// </summary>
-	public class WWW : IDisposable {
+	public class WWW {
 		static HttpClient client;
 		static IWebProxy clientProxy;
 		static readonly object gate = new object();
@@ -59,7 +59,6 @@ namespace UnityEngine {
 		/// <summary>Null after a 2xx answer; else e.g. "404 Not Found", or why the request failed.</summary>
 		public string error { get { return isDone ? request.Result.error : null; } }
 
-		public byte[] bytes { get { return isDone ? (byte[])request.Result.body.Clone() : new byte[0]; } }
 
 		public string text {
 			get {
@@ -93,9 +92,6 @@ namespace UnityEngine {
 				}
 				return bundle;
 			}
-		}
-
-		public void Dispose() {
 		}
 
 		static int BigEndian(byte[] b, int at) {
