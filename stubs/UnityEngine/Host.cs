@@ -73,6 +73,7 @@ namespace UnityEngine {
 			Screen.height = 640;
 			QualitySettings.level = 3;
 			Random.Seed(0);
+			Handheld.vibrations = 0;
 			ResetPhysics();
 			ResetMedia();
 			ResetServices();
@@ -155,18 +156,15 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Steps frames until the condition holds or the given seconds of frames have passed;
-		/// waits a little between frames so that downloads can finish.
+		/// Steps frames until the condition holds or the given seconds of frames have passed. A
+		/// frame in which a coroutine waits for a download takes its time in real time, so that
+		/// the download has as long as it would in the game.
 		/// </summary>
 		public static bool RunUntil(Func<bool> condition, float seconds, float dt = 1 / 60f) {
-			DateTime wallLimit = DateTime.Now.AddSeconds(30);
-			for (float t = 0; t < seconds || DateTime.Now < wallLimit && coroutines.Count > 0 && t < seconds * 10; t += dt) {
-				if (condition()) {
-					return true;
-				}
+			for (float t = 0; t < seconds && !condition(); t += dt) {
 				Frame(dt);
-				if (coroutines.Count > 0) {
-					System.Threading.Thread.Sleep(1);
+				if (coroutines.Exists(c => c.routine.Current is WWW www && !www.isDone)) {
+					System.Threading.Thread.Sleep((int)(dt * 1000));
 				}
 			}
 			return condition();

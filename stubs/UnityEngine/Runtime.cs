@@ -168,7 +168,11 @@ namespace UnityEngine {
 	}
 
 	public static class Handheld {
+		/// <summary>How often the scripts asked the device to vibrate.</summary>
+		public static int vibrations;
+
 		public static void Vibrate() {
+			vibrations++;
 		}
 	}
 
