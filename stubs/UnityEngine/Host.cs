@@ -87,8 +87,8 @@ namespace UnityEngine {
 			sceneBuilders[name] = build;
 		}
 
-		internal static bool IsRegistered(object level) {
-			return level is int i ? sceneNames.ContainsKey(i) : sceneBuilders.ContainsKey((string)level);
+		internal static bool IsRegistered(int index) {
+			return sceneNames.ContainsKey(index);
 		}
 
 		/// <summary>
@@ -227,7 +227,7 @@ namespace UnityEngine {
 
 		static IEnumerable<MonoBehaviour> Running() {
 			foreach (MonoBehaviour m in Live<MonoBehaviour>()) {
-				if (m.started && m.enabledField && !m.destroyed && m.gameObjectField.Live) {
+				if (m.started && m.enabledField) {
 					yield return m;
 				}
 			}
