@@ -10,7 +10,7 @@ public class MenuScene {
 	public GameObject managers, cameraObject, mainScreen, bikeScreen, weaponScreen, loadingScreen, buyBucksScreen;
 	public GameObject[] riderScreens, levelScreens;
 	public GameObject playButton, pickWeaponButton, nextWeaponButton, levelsButton, nextColorButton, weaponButton;
-	public GameObject[] nextRiderButtons, previousRiderButtons, pickBikeButtons, statButtons, nextLevelButtons, previousLevelButtons, levelPlayButtons;
+	public GameObject[] nextRiderButtons, previousRiderButtons, pickBikeButtons, statButtons, bikeStatButtons, nextLevelButtons, previousLevelButtons, levelPlayButtons;
 	public RiderStatsManager[] riderStats;
 	public BikeStatsManager bikeStats;
 	public RiderBikeSelector[] bikeModels;
@@ -62,12 +62,7 @@ public class MenuScene {
 			stats.defenseSlider = Slider("Defense", screen);
 			s.riderStats[i] = stats;
 			foreach (string function in statFunctions) {
-				GameObject plus = Button(function, screen, "+");
-				RiderStatClick click = plus.AddComponent<RiderStatClick>();
-				click.target = stats;
-				click.function = function;
-				plus.AddComponent<ButtonResizer>();
-				statButtons.Add(plus);
+				statButtons.Add(StatButton(function, screen, stats));
 			}
 			s.nextRiderButtons[i] = Button("Next Rider", screen, ">");
 			s.nextRiderButtons[i].AddComponent<SelectNextRider>().currentScreen = screen;
@@ -114,6 +109,8 @@ public class MenuScene {
 		s.bikeStats.handlingSlider = Slider("Handling", s.bikeScreen);
 		s.bikeStats.exhaustSlider = Slider("Exhaust", s.bikeScreen);
 		s.bikeStats.tiresSlider = Slider("Tires", s.bikeScreen);
+		string[] bikeFunctions = { "OnClickEngine", "OnClickNitro", "OnClickHandling", "OnClickExhaust", "OnClickTires" };
+		s.bikeStatButtons = System.Array.ConvertAll(bikeFunctions, function => StatButton(function, s.bikeScreen, s.bikeStats));
 		s.nextColorButton = Button("Next Colour", s.bikeScreen, ">");
 		s.nextColorButton.AddComponent<SelectNextBike>().bikeColorSelector = colors;
 		Button("Previous Colour", s.bikeScreen, "<").AddComponent<SelectPreviousBike>().bikeColorSelector = colors;
@@ -203,6 +200,18 @@ public class MenuScene {
 		buy.purchaseKey = purchaseKey;
 		buy.bonusBucksPrice = price;
 		return buy;
+	}
+
+	/// <summary>
+	/// A "+" button that calls a stats manager's method by its name.
+	/// </summary>
+	static GameObject StatButton(string function, GameObject screen, MonoBehaviour stats) {
+		GameObject plus = Button(function, screen, "+");
+		RiderStatClick click = plus.AddComponent<RiderStatClick>();
+		click.target = stats;
+		click.function = function;
+		plus.AddComponent<ButtonResizer>();
+		return plus;
 	}
 
 	static UISlider Slider(string name, GameObject parent) {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class RiderStatClick : MonoBehaviour {
 
-	public RiderStatsManager target;
+	public MonoBehaviour target;
 	public string function;
 
 	public void OnClick() {

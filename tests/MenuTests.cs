@@ -151,15 +151,16 @@ public class MenuTests {
 		Tap(menu.playButton);
 		Tap(menu.pickBikeButtons[0]);
 		ACPrefsManager.SetBonusBucks(8);
-		// The bike screen's plus buttons send these messages to it.
-		menu.bikeScreen.SendMessage("OnClickEngine");
+		// The plus buttons: engine, nitro, handling, exhaust, tires.
+		Tap(menu.bikeStatButtons[0]);
+		Assert.Equal(7, Bucks);
 		menu.bikeScreen.SendMessage("OnClickReset");
 		Assert.Equal(8, Bucks);
 		for (int i = 0; i < 8; i++) {
-			menu.bikeScreen.SendMessage("OnClickHandling");
+			Tap(menu.bikeStatButtons[2]);
 		}
-		menu.bikeScreen.SendMessage("OnClickTires");
-		menu.bikeScreen.SendMessage("OnClickTires");
+		Tap(menu.bikeStatButtons[4]);
+		Tap(menu.bikeStatButtons[4]);
 		Assert.Equal(0, Bucks);
 		Assert.Equal(0.3f, menu.bikeStats.tiresSlider.sliderValue, 3);
 
