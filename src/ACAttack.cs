@@ -228,6 +228,7 @@ public class ACAttack : MonoBehaviour {
 	public void Crash() {
 		m_bCrashed = true;
 		m_RigidBody.drag = 1.0f;
+		animation.CrossFade("crash");
 	}
     public void CrashSound(bool isRagdoll)
 	{
@@ -472,6 +473,7 @@ public class ACAttack : MonoBehaviour {
 				m_bCrashed = false;
 				m_bRecovering = true;
 				m_fCrashTime = 0.0f;
+				animation.CrossFade("drive-crash-standup");
 			} else {
                 m_fCrashTime += Time.deltaTime;
 				return;

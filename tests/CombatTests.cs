@@ -247,13 +247,30 @@ public class CombatTests {
 		Host.Build(() => Trigger(new Vector3(0, 1, 40)).AddComponent<ACRagdollTrigger>());
 		Assert.True(Drive(70, () => Player.transform.position.z > 45, 10));
 		Assert.InRange(Speed, 60, 90);
-		// Tipped on the ground: a crash, that recovers at once since no clip holds it.
-		Player.transform.rotation = Quaternion.Euler(0, 0, 90);
-		Host.Step();
-		Player.transform.rotation = Quaternion.identity;
-		Host.Step();
-		Assert.False(Rider.HasCrashed());
-		Assert.Equal(0.1f, Player.rigidbody.drag);
+		// Tipped on the ground: a crash with no drive while the crash clip plays, then the
+		// stand-up, that the Remount key ends before its end.
+		level.gasButton.OnPress(true);
+		for (int tip = 0; tip < 2; tip++) {
+			Player.transform.rotation = Quaternion.Euler(0, 0, 90);
+			Host.Step();
+			Player.transform.rotation = Quaternion.identity;
+			float crashSpeed = Speed;
+			Host.Step(55);
+			Assert.True(Rider.animation.IsPlaying("crash"));
+			Assert.True(Speed < crashSpeed);
+			Host.Step(10);
+			Assert.True(Rider.animation.IsPlaying("drive-crash-standup"));
+			Assert.True(Rider.HasCrashed());
+			if (tip == 0) {
+				Input.Hold("Remount", true);
+				Host.Step();
+				Input.Hold("Remount", false);
+			} else {
+				Host.Step(60);
+			}
+			Assert.False(Rider.HasCrashed());
+			Assert.Equal(0.1f, Player.rigidbody.drag);
+		}
 		Assert.Equal(3, Lives);
 	}
 

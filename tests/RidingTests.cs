@@ -237,12 +237,13 @@ public class RidingTests {
 		foreach (WheelCollider wheel in wheels) {
 			wheel.isGrounded = true;
 		}
-		// A crash lasts while the rider's crash clip plays.
+		// A crash lasts while the rider's crash clip and then its stand-up clip play.
 		ACAttack rider = bike.GetComponentInChildren<ACAttack>();
 		rider.Crash();
-		rider.animation.Play("crash");
 		AssertNoInputFor(control);
-		Host.Step(70);
+		Host.Step(100);
+		AssertNoInputFor(control);
+		Host.Step(30);
 		Assert.Equal(1, control.motorInput);
 		Assert.Empty(Host.Errors);
 	}
