@@ -154,7 +154,9 @@ public class LevelScene {
 
 		bikePrefab = Host.Prefab(Make("Player Bike", null));
 		bikePrefab.tag = "player";
-		bikePrefab.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
+		Rigidbody body = bikePrefab.AddComponent<Rigidbody>();
+		body.constraints = RigidbodyConstraints.FreezePositionY;
+		body.drag = 0.1f;
 		bikePrefab.AddComponent<BoxCollider>().size = new Vector3(1, 1, 2);
 		Car car = bikePrefab.AddComponent<Car>();
 		car.FrontLeftWheel = Wheel("Wheel FL", bikePrefab, new Vector3(-0.3f, -0.5f, 0.8f));
@@ -201,6 +203,7 @@ public class LevelScene {
 	void BuildOpponent() {
 		GameObject bike = Make("Opponent", null);
 		bike.AddComponent<BoxCollider>().size = new Vector3(1, 1, 2);
+		bike.AddComponent<Rigidbody>().drag = 0.1f;
 		opponent = bike.AddComponent<ACComputerControl>();
 		opponent.waypointContainer = waypoints;
 		opponent.waypointAcceleration = 3;

@@ -307,7 +307,9 @@ public class CombatTests {
 		Host.Step(2);
 		Assert.True(level.enemy.HasCrashed());
 		Assert.False(Bike.rightEnemy);
+		float crashSpeed = level.opponent.rigidbody.velocity.magnitude;
 		Drive(300, () => false, 3);
+		Assert.True(level.opponent.rigidbody.velocity.magnitude < crashSpeed / 2);
 		Assert.True((level.opponent.transform.position - Player.transform.position).magnitude > 20);
 	}
 

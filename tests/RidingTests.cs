@@ -41,7 +41,7 @@ public class RidingTests {
 		}
 		float speed = car.GetSpeed();
 		Host.Step(30);
-		Assert.Equal(speed, car.GetSpeed(), 3);
+		Assert.InRange(car.GetSpeed(), speed * 0.9f, speed);
 		Assert.Equal(yaw, bike.eulerAngles.y, 3);
 
 		// Back on the ground, the Vertical axis pulled back goes into reverse, capped at 10
@@ -67,6 +67,15 @@ public class RidingTests {
 		Assert.InRange(car.GetSpeed(), 17, 19);
 		Host.Step(60);
 		Assert.InRange(car.GetSpeed(), 35, 37);
+		// At its cap the bike coasts down without the gas, and slows faster on the brake.
+		level.gasButton.OnPress(false);
+		Host.Step(30);
+		Assert.InRange(car.GetSpeed(), 24, 31);
+		float coasting = car.GetSpeed();
+		level.brakeButton.OnPress(true);
+		Host.Step(30);
+		Assert.InRange(car.GetSpeed(), 0, coasting - 15);
+		level.brakeButton.OnPress(false);
 
 		// Upgraded in the menu between races, as BikeStatsManager saves them.
 		PlayerPrefs.SetInt("b_eng", 5);

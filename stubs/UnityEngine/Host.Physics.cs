@@ -1,4 +1,4 @@
-// Stand-in for the engine's physics step: bodies move by their velocity, trigger overlaps send OnTriggerEnter / Exit, and the host sends collisions.
+// Stand-in for the engine's physics step: bodies are slowed by their drag and move by their velocity, trigger overlaps send OnTriggerEnter / Exit, and the host sends collisions.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 

@@ -1,4 +1,4 @@
-// Stand-in for the engine's physics types: Rigidbody, colliders, Raycast and collision records, tested on axis-aligned bounds (no solver).
+// Stand-in for the engine's physics types: Rigidbody (slowed by its drag), colliders, Raycast and collision records, tested on axis-aligned bounds (no solver).
 using System;
 using System.Collections.Generic;
 
@@ -98,6 +98,8 @@ namespace UnityEngine {
 			if (mass > 0f) {
 				m_Velocity += force / mass * dt;
 			}
+			// Drag takes its share of the velocity each step.
+			m_Velocity *= Mathf.Max(0f, 1f - drag * dt);
 			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) {
 				m_Velocity.x = 0f;
 			}
