@@ -20,6 +20,14 @@ public class ACInputButton : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// A hidden button gets no release, so it lets go when it is hidden.
+	/// </summary>
+	void OnDisable()
+	{
+		IsPressed = false;
+	}
+
+	/// <summary>
 	/// Reading consumes the click, so only the first caller per tap sees true.
 	/// </summary>
 	public bool IsClicked()

@@ -65,10 +65,8 @@ public class RaceTests {
 	public void PauseButtonStopsTimeOnceAndResumeRestartAndMainMenuWork() {
 		Load();
 		Host.Step(10);
-		level.pauseButton.OnPress(true);
-		Host.Step(3);
-		level.pauseButton.OnPress(false);
-		Host.Step();
+		// The release reaches no button, since pausing hides it.
+		Press(level.pauseButton);
 		PauseButtonsObject panel = level.pauseButtons;
 		Assert.True(panel.gameObject.activeSelf);
 		Assert.Equal("PAUSE", panel.headerLabel.text);
@@ -89,6 +87,11 @@ public class RaceTests {
 		Assert.True(level.gasButton.gameObject.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(MobclixAndroid.bannerShown);
+		// One tap pauses again.
+		Press(level.pauseButton);
+		Assert.True(level.pause.IsActive());
+		Host.Click(panel.rightButton.gameObject);
+		Host.Step(2);
 
 		// The key pauses too: the banner shows again, the alert does not.
 		Input.Hold("Pause", true);
@@ -322,10 +325,11 @@ public class RaceTests {
 		return go;
 	}
 
+	/// <summary>A tap as NGUI delivers it: press, a frame, release; a hidden button gets neither.</summary>
 	static void Press(ACInputButton button) {
-		button.OnPress(true);
+		button.gameObject.SendMessage("OnPress", true);
 		Host.Step();
-		button.OnPress(false);
+		button.gameObject.SendMessage("OnPress", false);
 		Host.Step();
 	}
 
