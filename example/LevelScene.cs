@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds the "Level 1" scene in code, wired as its scene file would wire it: a straight track of
-/// waypoint triggers along +z over flat ground, the race control on "LevelControl", the camera
-/// that spawns the player's bike prefab at "Respawn", one opponent, the controls and the HUD.
+/// Builds the "Level 1" scene (and "Level 2" alike) in code, wired as its scene file would wire
+/// it: a straight track of waypoint triggers along +z over flat ground, the race control on
+/// "LevelControl", the camera that spawns the player's bike prefab at "Respawn", one opponent,
+/// the controls and the HUD.
 /// </summary>
 public class LevelScene {
 

@@ -12,5 +12,6 @@ public static class Scenes {
 	public static void Register() {
 		Host.Register(0, "Main Menu", () => menu = MenuScene.Build());
 		Host.Register(1, "Level 1", () => level = LevelScene.Build());
+		Host.Register(2, "Level 2", () => level = LevelScene.Build());
 	}
 }

@@ -281,6 +281,7 @@ public class MenuTests {
 		Tap(race);
 		Assert.True(menu.loadingScreen.activeSelf);
 		Assert.False(menu.levelScreens[1].activeSelf);
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Level 2", 2));
 	}
 
 	/// <summary>Opens the loading screen for level 6 with the level server answering these files.</summary>
