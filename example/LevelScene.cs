@@ -60,8 +60,8 @@ public class LevelScene {
 		s.levelControl = Make("LevelControl", null);
 		s.levelControl.tag = "level control";
 		AudioSource sfx = s.levelControl.AddComponent<AudioSource>();
-		s.checkpointClip = new AudioClip("checkpoint", 1);
-		s.finishClip = new AudioClip("finish", 2);
+		s.checkpointClip = new AudioClip("checkpoint");
+		s.finishClip = new AudioClip("finish");
 
 		s.BuildControlsAndHud();
 		s.BuildPrefabs();

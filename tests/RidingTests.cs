@@ -374,7 +374,7 @@ public class RidingTests {
 
 	static ACAudioTrigger Sound(GameObject box, bool loop) {
 		ACAudioTrigger sound = box.AddComponent<ACAudioTrigger>();
-		sound.soundEffect = new AudioClip(box.name, 2);
+		sound.soundEffect = new AudioClip(box.name);
 		sound.LoopUntilExit = loop;
 		return sound;
 	}

@@ -5,11 +5,11 @@ public class UISlider : MonoBehaviour {
 
 	public Transform foreground;
 
-	private float rawValue = 1f;
+	private float fill = 1f;
 
-	// Kept between 0 and 1, as NGUI does.
+	// Full until set; kept between 0 and 1.
 	public float sliderValue {
-		get { return rawValue; }
-		set { rawValue = Mathf.Clamp01(value); }
+		get { return fill; }
+		set { fill = Mathf.Clamp01(value); }
 	}
 }

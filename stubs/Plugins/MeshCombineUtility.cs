@@ -11,13 +11,13 @@ public class MeshCombineUtility {
 
 	// Vertices and normals are moved by each instance's matrix; its sub-mesh's triangles are
 	// re-indexed past the vertices before it. generateStrips makes no difference here.
-	public static Mesh Combine(MeshInstance[] combines, bool generateStrips) {
+	public static Mesh Combine(MeshInstance[] instances, bool generateStrips) {
 		int vertexCount = 0;
 		int triangleCount = 0;
-		foreach (MeshInstance combine in combines) {
-			if (combine.mesh == null) continue;
-			vertexCount += combine.mesh.vertexCount;
-			if (HasSubMesh(combine)) triangleCount += combine.mesh.GetTriangles(combine.subMeshIndex).Length;
+		foreach (MeshInstance instance in instances) {
+			if (instance.mesh == null) continue;
+			vertexCount += instance.mesh.vertexCount;
+			if (HasSubMesh(instance)) triangleCount += instance.mesh.GetTriangles(instance.subMeshIndex).Length;
 		}
 
 		Vector3[] vertices = new Vector3[vertexCount];
@@ -27,18 +27,18 @@ public class MeshCombineUtility {
 		int vertexOffset = 0;
 		int triangleOffset = 0;
 
-		foreach (MeshInstance combine in combines) {
-			if (combine.mesh == null) continue;
-			Vector3[] meshVertices = combine.mesh.vertices;
-			Vector3[] meshNormals = combine.mesh.normals;
-			Vector2[] meshUv = combine.mesh.uv;
+		foreach (MeshInstance instance in instances) {
+			if (instance.mesh == null) continue;
+			Vector3[] meshVertices = instance.mesh.vertices;
+			Vector3[] meshNormals = instance.mesh.normals;
+			Vector2[] meshUv = instance.mesh.uv;
 			for (int i = 0; i < meshVertices.Length; i++) {
-				vertices[vertexOffset + i] = combine.transform.MultiplyPoint(meshVertices[i]);
-				if (i < meshNormals.Length) normals[vertexOffset + i] = combine.transform.MultiplyVector(meshNormals[i]).normalized;
+				vertices[vertexOffset + i] = instance.transform.MultiplyPoint(meshVertices[i]);
+				if (i < meshNormals.Length) normals[vertexOffset + i] = instance.transform.MultiplyVector(meshNormals[i]).normalized;
 				if (i < meshUv.Length) uv[vertexOffset + i] = meshUv[i];
 			}
-			if (HasSubMesh(combine)) {
-				int[] meshTriangles = combine.mesh.GetTriangles(combine.subMeshIndex);
+			if (HasSubMesh(instance)) {
+				int[] meshTriangles = instance.mesh.GetTriangles(instance.subMeshIndex);
 				for (int i = 0; i < meshTriangles.Length; i++) {
 					triangles[triangleOffset + i] = meshTriangles[i] + vertexOffset;
 				}
@@ -48,7 +48,6 @@ public class MeshCombineUtility {
 		}
 
 		Mesh mesh = new Mesh();
-		mesh.name = "Combined Mesh";
 		mesh.vertices = vertices;
 		mesh.normals = normals;
 		mesh.uv = uv;
@@ -56,7 +55,7 @@ public class MeshCombineUtility {
 		return mesh;
 	}
 
-	private static bool HasSubMesh(MeshInstance combine) {
-		return combine.subMeshIndex >= 0 && combine.subMeshIndex < combine.mesh.subMeshCount;
+	private static bool HasSubMesh(MeshInstance instance) {
+		return instance.subMeshIndex >= 0 && instance.subMeshIndex < instance.mesh.subMeshCount;
 	}
 }

@@ -17,22 +17,14 @@ public class GooglePurchase {
 		this.purchaseState = purchaseState;
 	}
 
+	// How the scripts' log shows it, e.g. "removeads (Purchased)".
 	public override string ToString() {
-		return "<GooglePurchase> productId: " + productId + ", purchaseState: " + purchaseState;
+		return productId + " (" + purchaseState + ")";
 	}
 }
 
+// A product on sale: the scripts only log the list of them, so it carries nothing.
 public class GoogleSkuInfo {
-
-	public string productId;
-
-	public GoogleSkuInfo(string productId) {
-		this.productId = productId;
-	}
-
-	public override string ToString() {
-		return "<GoogleSkuInfo> productId: " + productId;
-	}
 }
 
 public static class GoogleIABManager {
@@ -106,7 +98,7 @@ public static class GoogleIAB {
 		List<GooglePurchase> owned = new List<GooglePurchase>();
 		List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
 		foreach (string sku in skus) {
-			infos.Add(new GoogleSkuInfo(sku));
+			infos.Add(new GoogleSkuInfo());
 			foreach (GooglePurchase purchase in inventory) {
 				if (purchase.productId == sku) owned.Add(purchase);
 			}

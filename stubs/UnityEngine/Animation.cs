@@ -5,10 +5,8 @@ using System.Collections.Generic;
 namespace UnityEngine {
 
 	public enum WrapMode {
-		Once = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
+		Once,
+		Loop
 	}
 
 	/// <summary>
@@ -51,7 +49,7 @@ namespace UnityEngine {
 
 		/// <summary>
 		/// Moves time by dt times speed; past either end a Once clip stops and rewinds, a Loop clip
-		/// wraps, ClampForever holds at the end and PingPong keeps playing.
+		/// wraps.
 		/// </summary>
 		internal void Advance(float dt) {
 			float step = dt * speed;
@@ -64,11 +62,6 @@ namespace UnityEngine {
 							time += length;
 						}
 					}
-					break;
-				case WrapMode.PingPong:
-					break;
-				case WrapMode.ClampForever:
-					time = Mathf.Clamp(time, 0f, length);
 					break;
 				default:
 					if ((step > 0f && time >= length) || (step < 0f && time <= 0f)) {

@@ -21,8 +21,4 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute {
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute {
-	}
 }

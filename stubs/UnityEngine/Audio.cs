@@ -1,13 +1,10 @@
 // Stand-in for the engine's AudioSource and AudioClip: no sound, only what is set and whether it plays.
 namespace UnityEngine {
 
-	/// <summary>A clip is a name and a length in seconds.</summary>
+	/// <summary>A clip is only a name.</summary>
 	public class AudioClip : Object {
-		public float length;
-
-		public AudioClip(string name, float length) {
+		public AudioClip(string name) {
 			this.name = name;
-			this.length = length;
 		}
 	}
 

@@ -11,7 +11,6 @@ namespace UnityEngine {
 		internal bool prefab;
 
 		public string tag = "Untagged";
-		public int layer;
 
 
 		public GameObject(string name) : this(name, true) {

@@ -182,7 +182,7 @@ namespace UnityEngine {
 					normal = Physics.SetAxis(Vector3.zero, axis, side > 0f ? 1f : -1f);
 				}
 			}
-			if (normal == Vector3.zero) {
+			if (normal.sqrMagnitude == 0f) {
 				normal = Vector3.up;
 			}
 		}

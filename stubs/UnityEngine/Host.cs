@@ -73,7 +73,6 @@ namespace UnityEngine {
 			Screen.height = 640;
 			QualitySettings.level = 3;
 			Random.Seed(0);
-			Handheld.vibrations = 0;
 			ResetPhysics();
 			ResetMedia();
 			ResetServices();

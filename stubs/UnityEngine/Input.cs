@@ -4,13 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	// The engine's values: 0, the default, stays no key and no moving touch.
+	// Only the key the scripts ask for; GetKey looks it up by its name.
 	public enum KeyCode {
-		R = 114
+		R
 	}
 
+	// Only the phase the scripts test for; the host gives each touch its phase.
 	public enum TouchPhase {
-		Moved = 1
+		Moved
 	}
 
 	public struct Touch {

@@ -37,16 +37,12 @@ namespace UnityEngine {
 		// t is clamped to 0..1.
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
-		// Loops t so that it is never larger than length and never smaller than 0.
-		public static float Repeat(float t, float length) {
-			return Clamp(t - Floor(t / length) * length, 0f, length);
-		}
-
-		// Shortest difference between two angles in degrees, in -180..180.
+		// Shortest turn from current to target in degrees, in -180..180.
 		public static float DeltaAngle(float current, float target) {
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f) delta -= 360f;
-			return delta;
+			float turn = (target - current) % 360f;
+			if (turn > 180f) return turn - 360f;
+			if (turn < -180f) return turn + 360f;
+			return turn;
 		}
 
 		// Like Lerp but goes the short way around 360 degrees; the result is not wrapped.
@@ -54,36 +50,29 @@ namespace UnityEngine {
 			return a + DeltaAngle(a, b) * Clamp01(t);
 		}
 
-		// Hermite ease between from and to; t is clamped to 0..1.
+		// Eases from one value to the other, slow at both ends; t is clamped to 0..1.
 		public static float SmoothStep(float from, float to, float t) {
 			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
+			return from + (to - from) * t * t * (3f - 2f * t);
 		}
 
+		// Moves current towards target over this frame (Time.deltaTime) as a critically damped spring
+		// of rate k = 2 / smoothTime, solved exactly: with the offset x0 from target and the velocity
+		// v0, x = (x0 + (v0 + k x0) t) e^(-kt). It never passes target: a step that would ends on
+		// target, at rest.
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime) {
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		// Critically damped spring towards target that never overshoots it.
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime) {
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float x = omega * deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float originalTo = target;
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			target = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float output = target + (change + temp) * exp;
-			if ((originalTo - current > 0f) == (output > originalTo)) {
-				output = originalTo;
+			double k = 2.0 / smoothTime;
+			double t = Time.deltaTime;
+			double x0 = current - target;
+			double pull = currentVelocity + k * x0;
+			double decay = Math.Exp(-k * t);
+			double x = (x0 + pull * t) * decay;
+			if (x0 * x < 0.0) {
 				currentVelocity = 0f;
+				return target;
 			}
-			return output;
+			currentVelocity = (float)((currentVelocity - k * pull * t) * decay);
+			return target + (float)x;
 		}
 	}
 }

@@ -64,34 +64,17 @@ namespace UnityEngine {
 			}
 		}
 
-		// Rotation part of a unit quaternion.
-		public static Matrix4x4 Rotate(Quaternion q) {
-			float x = q.x * 2f, y = q.y * 2f, z = q.z * 2f;
-			float xx = q.x * x, yy = q.y * y, zz = q.z * z;
-			float xy = q.x * y, xz = q.x * z, yz = q.y * z;
-			float wx = q.w * x, wy = q.w * y, wz = q.w * z;
-			Matrix4x4 m = identity;
-			m.m00 = 1f - (yy + zz);
-			m.m01 = xy - wz;
-			m.m02 = xz + wy;
-			m.m10 = xy + wz;
-			m.m11 = 1f - (xx + zz);
-			m.m12 = yz - wx;
-			m.m20 = xz - wy;
-			m.m21 = yz + wx;
-			m.m22 = 1f - (xx + yy);
-			return m;
-		}
-
-		// Translation * rotation * scale.
+		// Translation * rotation * scale: the first three columns are the scaled axes turned by q,
+		// the last one is pos.
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) {
-			Matrix4x4 m = Rotate(q);
-			m.m00 *= s.x; m.m10 *= s.x; m.m20 *= s.x;
-			m.m01 *= s.y; m.m11 *= s.y; m.m21 *= s.y;
-			m.m02 *= s.z; m.m12 *= s.z; m.m22 *= s.z;
-			m.m03 = pos.x;
-			m.m13 = pos.y;
-			m.m23 = pos.z;
+			Vector3 x = q * (Vector3.right * s.x);
+			Vector3 y = q * (Vector3.up * s.y);
+			Vector3 z = q * (Vector3.forward * s.z);
+			Matrix4x4 m = identity;
+			m.m00 = x.x; m.m10 = x.y; m.m20 = x.z;
+			m.m01 = y.x; m.m11 = y.y; m.m21 = y.z;
+			m.m02 = z.x; m.m12 = z.y; m.m22 = z.z;
+			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
 			return m;
 		}
 

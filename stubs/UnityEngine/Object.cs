@@ -108,7 +108,6 @@ namespace UnityEngine {
 			GameObject copy = new GameObject(source.name, true);
 			map[source] = copy;
 			copy.tag = source.tag;
-			copy.layer = source.layer;
 			copy.activeSelfField = source.activeSelf;
 			Transform from = source.transform, to = copy.transform;
 			map[from] = to;
@@ -134,7 +133,7 @@ namespace UnityEngine {
 			bool engine = from.GetType().Assembly == typeof(Object).Assembly;
 			for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) {
+					if (engine || f.IsPublic) {
 						f.SetValue(to, CopyValue(f.GetValue(from), map));
 					}
 				}

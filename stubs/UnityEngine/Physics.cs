@@ -4,11 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
+	// Only the flag the host uses to keep a body's height; 0, the default, frees every axis.
 	[Flags]
 	public enum RigidbodyConstraints {
-		FreezePositionX = 2,
-		FreezePositionY = 4,
-		FreezePositionZ = 8
+		FreezePositionY = 1
 	}
 
 	// An axis-aligned box in world space.
@@ -100,14 +99,8 @@ namespace UnityEngine {
 			}
 			// Drag takes its share of the velocity each step.
 			m_Velocity *= Mathf.Max(0f, 1f - drag * dt);
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) {
-				m_Velocity.x = 0f;
-			}
 			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) {
 				m_Velocity.y = 0f;
-			}
-			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) {
-				m_Velocity.z = 0f;
 			}
 			transform.position = transform.position + m_Velocity * dt;
 		}
@@ -210,11 +203,11 @@ namespace UnityEngine {
 	}
 
 	public class BoxCollider : Collider {
-		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 
+		// Centred on the object.
 		internal override bool LocalBox(out Vector3 center, out Vector3 size) {
-			center = this.center;
+			center = Vector3.zero;
 			size = this.size;
 			return true;
 		}
@@ -237,17 +230,18 @@ namespace UnityEngine {
 
 	public static class Physics {
 		// The nearest solid collider whose bounds the ray enters within distance; a box holding the origin is skipped.
+		// Nothing sets a layer, so every object is on layer 0: a mask without layer 0's bit hits nothing.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) {
 			hitInfo = new RaycastHit();
 			float length = direction.magnitude;
-			if (length <= 0f) {
+			if (length <= 0f || (layerMask & 1) == 0) {
 				return false;
 			}
 			Vector3 dir = direction / length;
 			bool found = false;
 			float best = distance;
 			foreach (Collider c in Host.Live<Collider>()) {
-				if (!Solid(c) || (layerMask & (1 << c.gameObject.layer)) == 0) {
+				if (!Solid(c)) {
 					continue;
 				}
 				float t;

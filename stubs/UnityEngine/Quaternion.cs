@@ -71,9 +71,6 @@ namespace UnityEngine {
 				}
 				return new Vector3(WrapDegrees(ex), WrapDegrees(ey), WrapDegrees(ez));
 			}
-			set {
-				this = Euler(value);
-			}
 		}
 
 		// Rotation that turns +Z to forward and +Y as close to upwards as possible; a zero forward gives identity.
@@ -101,11 +98,12 @@ namespace UnityEngine {
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		// Angle in degrees between two rotations.
+		// Angle in degrees (0..180) of the turn from a to b: twice the half-angle of Inverse(a) * b,
+		// read from its axis part's length and |w| so that tiny turns stay accurate.
 		public static float Angle(Quaternion a, Quaternion b) {
-			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			if (dot > 0.999999f) return 0f;
-			return (float)(Math.Acos(dot) * 2.0 * 180.0 / Math.PI);
+			Quaternion turn = Inverse(a) * b;
+			double axisLength = Math.Sqrt((double)turn.x * turn.x + (double)turn.y * turn.y + (double)turn.z * turn.z);
+			return (float)(2.0 * Math.Atan2(axisLength, Math.Abs((double)turn.w)) * 180.0 / Math.PI);
 		}
 
 		// t is clamped to 0..1; goes the short way round.
@@ -137,11 +135,12 @@ namespace UnityEngine {
 			return Normalized(r);
 		}
 
-		// Turns from towards to by at most maxDegreesDelta degrees.
+		// Turns from towards to by at most maxDegreesDelta degrees (the callers' steps are never
+		// negative): to itself when it is that close, else the matching part of the way along Slerp.
 		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta) {
 			float angle = Angle(from, to);
-			if (angle == 0f) return to;
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
+			if (angle <= maxDegreesDelta) return to;
+			return Slerp(from, to, maxDegreesDelta / angle);
 		}
 
 		// Shortest rotation turning fromDirection onto toDirection.

@@ -15,7 +15,6 @@ namespace UnityEngine {
 
 		public Material sharedMaterial {
 			get { return mats.Length > 0 ? mats[0] : null; }
-			set { SetSlot(0, value); }
 		}
 
 		public Material[] sharedMaterials {
@@ -42,7 +41,6 @@ namespace UnityEngine {
 				}
 				return (Material[])mats.Clone();
 			}
-			set { sharedMaterials = value; }
 		}
 
 		void Grow(int count) {
@@ -105,14 +103,20 @@ namespace UnityEngine {
 	}
 
 	public class Texture : Object {
-		public int width { get; set; }
-		public int height { get; set; }
+		int widthField;
+		int heightField;
+
+		internal Texture(int width, int height) {
+			widthField = width;
+			heightField = height;
+		}
+
+		public int width { get { return widthField; } }
+		public int height { get { return heightField; } }
 	}
 
 	public class Texture2D : Texture {
-		public Texture2D(int width, int height) {
-			this.width = width;
-			this.height = height;
+		public Texture2D(int width, int height) : base(width, height) {
 		}
 	}
 

@@ -168,20 +168,18 @@ namespace UnityEngine {
 	}
 
 	public static class Handheld {
-		/// <summary>How often the scripts asked the device to vibrate.</summary>
-		public static int vibrations;
-
+		/// <summary>Does nothing: there is no device.</summary>
 		public static void Vibrate() {
-			vibrations++;
 		}
 	}
 
 	public static class LayerMask {
-		/// <summary>Layers the host has named.</summary>
-		public static Dictionary<string, int> layers = new Dictionary<string, int>();
-
+		/// <summary>
+		/// -1, "no such layer", for every name: nothing in the example or the tests names a layer, so
+		/// every object stays on layer 0 (see Physics.Raycast).
+		/// </summary>
 		public static int NameToLayer(string layerName) {
-			return layers.TryGetValue(layerName, out int layer) ? layer : -1;
+			return -1;
 		}
 	}
 }

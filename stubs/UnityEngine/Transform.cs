@@ -64,7 +64,6 @@ namespace UnityEngine {
 
 		public Vector3 localEulerAngles {
 			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 forward {

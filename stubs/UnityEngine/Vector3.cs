@@ -51,15 +51,11 @@ namespace UnityEngine {
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
 
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime) {
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		}
-
 		// Mathf.SmoothDamp applied to each component on its own.
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime) {
-			float x = Mathf.SmoothDamp(current.x, target.x, ref currentVelocity.x, smoothTime, maxSpeed, deltaTime);
-			float y = Mathf.SmoothDamp(current.y, target.y, ref currentVelocity.y, smoothTime, maxSpeed, deltaTime);
-			float z = Mathf.SmoothDamp(current.z, target.z, ref currentVelocity.z, smoothTime, maxSpeed, deltaTime);
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime) {
+			float x = Mathf.SmoothDamp(current.x, target.x, ref currentVelocity.x, smoothTime);
+			float y = Mathf.SmoothDamp(current.y, target.y, ref currentVelocity.y, smoothTime);
+			float z = Mathf.SmoothDamp(current.z, target.z, ref currentVelocity.z, smoothTime);
 			return new Vector3(x, y, z);
 		}
 
@@ -70,11 +66,7 @@ namespace UnityEngine {
 		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
-		// Approximate, as in the engine: equal when the difference is shorter than about 1e-5.
-		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944e-11f; }
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-
-		// Exact, unlike ==.
+		// Exact, component by component (the tests compare vectors with it).
 		public override bool Equals(object other) {
 			if (!(other is Vector3)) return false;
 			Vector3 v = (Vector3)other;

@@ -32,7 +32,6 @@ namespace UnityEngine {
 
 		readonly Task<Reply> request;
 		AssetBundle bundle;
-		public readonly string url;
 
 		class Reply {
 			public byte[] body = new byte[0];
@@ -40,12 +39,10 @@ namespace UnityEngine {
 		}
 
 		public WWW(string url) {
-			this.url = url;
 			request = Start(() => new HttpRequestMessage(HttpMethod.Get, url));
 		}
 
 		public WWW(string url, WWWForm form) {
-			this.url = url;
 			List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>(form.fields);
 			request = Start(() => new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(fields) });
 		}
@@ -88,7 +85,7 @@ namespace UnityEngine {
 					return null;
 				}
 				if (bundle == null) {
-					bundle = new AssetBundle { name = url };
+					bundle = new AssetBundle();
 				}
 				return bundle;
 			}
