@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Helpers;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -44,12 +45,6 @@ public class CombatTests {
 		}, seconds);
 	}
 
-	static void Press(ACInputButton button) {
-		button.OnPress(true);
-		Host.Step();
-		button.OnPress(false);
-	}
-
 	static bool InReach(GameObject enemy) {
 		return enemy && (enemy.transform.position - Player.transform.position).magnitude < 2.5f;
 	}
@@ -63,16 +58,6 @@ public class CombatTests {
 		ACComputerControl copy = null;
 		Host.Build(() => copy = (ACComputerControl)Object.Instantiate(level.opponent, at, Quaternion.identity));
 		return copy;
-	}
-
-	/// <summary>A trigger box across the track, for an item, a ragdoll, car or stunt trigger.</summary>
-	static GameObject Trigger(Vector3 at) {
-		GameObject box = new GameObject("Trigger");
-		box.transform.position = at;
-		BoxCollider collider = box.AddComponent<BoxCollider>();
-		collider.isTrigger = true;
-		collider.size = new Vector3(20, 4, 2);
-		return box;
 	}
 
 	/// <summary>
@@ -195,7 +180,7 @@ public class CombatTests {
 		Assert.True(Drive(160, () => Health < 1, 6));
 		Assert.Equal(2 / 3f, Health, 3);
 		// An invincibility just ahead: the next hits do no harm while health comes back.
-		Host.Build(() => Trigger(Player.transform.position + new Vector3(0, 0, 12)).AddComponent<ACItemInvincibleTrigger>().invincibleTimer = 4);
+		Host.Build(() => Box("Trigger", Player.transform.position + new Vector3(0, 0, 12)).AddComponent<ACItemInvincibleTrigger>().invincibleTimer = 4);
 		Drive(160, () => false, 3);
 		Assert.Equal(1, Health);
 		Assert.True(Drive(160, () => !Player, 6));
@@ -206,9 +191,9 @@ public class CombatTests {
 	public void ACrashCostsALifeAndTheBikeRespawnsAtTheLastWaypointUntilNoLivesAreLeft() {
 		Race();
 		Host.Build(() => {
-			Trigger(new Vector3(0, 1, 30)).AddComponent<ACItemNitroTrigger>();
-			Trigger(new Vector3(0, 1, 60)).AddComponent<ACRagdollTrigger>().MinSpeed = 200;
-			Trigger(new Vector3(0, 1, 130)).AddComponent<ACRagdollTrigger>();
+			Box("Trigger", new Vector3(0, 1, 30)).AddComponent<ACItemNitroTrigger>();
+			Box("Trigger", new Vector3(0, 1, 60)).AddComponent<ACRagdollTrigger>().MinSpeed = 200;
+			Box("Trigger", new Vector3(0, 1, 130)).AddComponent<ACRagdollTrigger>();
 		});
 		// Passed below its speed, a ragdoll trigger does nothing; above it, the rider ragdolls.
 		Assert.True(Drive(300, () => Player.transform.position.z > 70, 10));
@@ -244,7 +229,7 @@ public class CombatTests {
 	public void DefenseRaisesARagdollTriggersSpeedAndATipOnTheGroundCrashesWithoutALife() {
 		PlayerPrefs.SetInt("r_def", 2);
 		Race();
-		Host.Build(() => Trigger(new Vector3(0, 1, 40)).AddComponent<ACRagdollTrigger>());
+		Host.Build(() => Box("Trigger", new Vector3(0, 1, 40)).AddComponent<ACRagdollTrigger>());
 		Assert.True(Drive(70, () => Player.transform.position.z > 45, 10));
 		Assert.InRange(Speed, 60, 90);
 		// Tipped on the ground: a crash with no drive while the crash clip plays, then the
@@ -319,9 +304,9 @@ public class CombatTests {
 		ACComputerControl parked = Opponent(new Vector3(10, 0.5f, 120));
 		parked.isCar = true;
 		Host.Build(() => {
-			Trigger(new Vector3(0, 1, 10)).AddComponent<ACCarTrigger>();
-			Trigger(new Vector3(0, 1, 20)).AddComponent<ACCarTrigger>().target = parked;
-			Trigger(new Vector3(3, 1, 30)).AddComponent<ACStuntTrigger>();
+			Box("Trigger", new Vector3(0, 1, 10)).AddComponent<ACCarTrigger>();
+			Box("Trigger", new Vector3(0, 1, 20)).AddComponent<ACCarTrigger>().target = parked;
+			Box("Trigger", new Vector3(3, 1, 30)).AddComponent<ACStuntTrigger>();
 		});
 		// The first car trigger has no car: nothing wakes.
 		Assert.True(Drive(60, () => Player.transform.position.z > 15, 10));

@@ -1,6 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Helpers;
 
 /// <summary>
 /// The older OnGUI menu: mainmenu with carselection on its camera and loading, in a scene of the
@@ -67,10 +68,6 @@ public class OnGuiMenuTests {
 	static void Swipe(float dx) {
 		Input.touches.Add(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(dx, 0) });
 		Host.Step();
-	}
-
-	static void Near(Vector3 expected, Vector3 actual) {
-		Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Helpers;
 
 /// <summary>
 /// The race control jobs (R4 race control, R5 pause, R6 race end, R13 camera, R14 HUD), played by
@@ -177,7 +178,7 @@ public class RaceTests {
 		Assert.Equal(new[] { "MAIN MENU", "RESTART" }, new[] { Text(panel.leftButton), Text(panel.rightButton) });
 		Restart(panel.rightButton);
 
-		Place("bounds", 20, true);
+		Box("bounds", new Vector3(0, 1, 20));
 		level.gasButton.OnPress(true);
 		Assert.True(Host.RunUntil(() => level.pause.IsGameOver(), 10));
 		Assert.Equal("GAME OVER", level.pauseButtons.headerLabel.text);
@@ -185,7 +186,7 @@ public class RaceTests {
 		Restart(level.pauseButtons.rightButton);
 
 		// Each crash into a wall costs a life; the third ends the game and no bike comes back.
-		GameObject wall = Place("Wall", 5, false);
+		GameObject wall = Box("Wall", new Vector3(0, 1, 5), trigger: false);
 		wall.AddComponent<ACRagdollTrigger>().IsTrigger = false;
 		for (int lives = 2; lives >= 0; lives--) {
 			Assert.True(Host.RunUntil(() => GameObject.FindWithTag("player"), 5));
@@ -240,7 +241,7 @@ public class RaceTests {
 		Host.Step();
 		Assert.Same(player.cameraPos[0], level.follow.target);
 
-		GameObject wall = Place("Wall", 0, false);
+		GameObject wall = Box("Wall", new Vector3(0, 1, 0), trigger: false);
 		wall.AddComponent<ACRagdollTrigger>().IsTrigger = false;
 		Host.Collide(bike, wall, new Vector3(0, 0, 20));
 		Host.Step();
@@ -257,7 +258,7 @@ public class RaceTests {
 	public void HudShowsSpeedHealthBonusNitroAndLives() {
 		Load();
 		level.pause.lapCount = 9;
-		Place("Nitro", 30, true).AddComponent<ACItemNitroTrigger>();
+		Box("Nitro", new Vector3(0, 1, 30)).AddComponent<ACItemNitroTrigger>();
 		UISlider health = level.healthBar.GetComponent<UISlider>();
 		UISlider bonus = level.bonusBar.GetComponent<UISlider>();
 		Assert.Equal(3, Shown(level.lives.extraLives));
@@ -294,7 +295,7 @@ public class RaceTests {
 
 		int lives = Shown(level.lives.extraLives);
 		Assert.True(Host.RunUntil(() => GameObject.FindWithTag("player"), 5));
-		GameObject wall = Place("Wall", 0, false);
+		GameObject wall = Box("Wall", new Vector3(0, 1, 0), trigger: false);
 		wall.AddComponent<ACRagdollTrigger>().IsTrigger = false;
 		Host.Collide(GameObject.FindWithTag("player"), wall, new Vector3(0, 0, 20));
 		Host.Step();
@@ -311,30 +312,6 @@ public class RaceTests {
 		Assert.True(Host.RunUntil(() => Scenes.level != old, 1));
 		level = Scenes.level;
 		Host.Step();
-	}
-
-	/// <summary>
-	/// A track object with a box collider, as a level's designer would place it.
-	/// </summary>
-	static GameObject Place(string name, float z, bool trigger) {
-		GameObject go = new GameObject(name);
-		go.transform.position = new Vector3(0, 1, z);
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = new Vector3(20, 4, 2);
-		box.isTrigger = trigger;
-		return go;
-	}
-
-	/// <summary>A tap as NGUI delivers it: press, a frame, release; a hidden button gets neither.</summary>
-	static void Press(ACInputButton button) {
-		button.gameObject.SendMessage("OnPress", true);
-		Host.Step();
-		button.gameObject.SendMessage("OnPress", false);
-		Host.Step();
-	}
-
-	static void Near(Vector3 expected, Vector3 actual, float within) {
-		Assert.True(Vector3.Distance(expected, actual) < within, expected + " is not " + actual);
 	}
 
 	static string Text(ACInputButton button) {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Helpers;
 
 /// <summary>
 /// The riding jobs, played on the "Level 1" scene as the example builds it: the player's bike
@@ -186,10 +187,10 @@ public class RidingTests {
 	public void SoundsPlayAsTheBikePassesAndTheTunnelSoundRunsWhileInside() {
 		ACAudioTrigger horn = null, crowd = null, fence = null;
 		Host.Build(() => {
-			horn = Sound(Box("Horn", new Vector3(0, 1, 8)), false);
-			crowd = Sound(Box("Crowd", new Vector3(0, 1, 14)), true);
-			Box("Tunnel", new Vector3(0, 1, 30), 10).AddComponent<ACTunnelAudioTrigger>();
-			fence = Sound(Box("Fence", new Vector3(2, 1, 0), 1, false), true);
+			horn = Sound(Box("Horn", new Vector3(0, 1, 8), 4, 1), false);
+			crowd = Sound(Box("Crowd", new Vector3(0, 1, 14), 4, 1), true);
+			Box("Tunnel", new Vector3(0, 1, 30), 4, 10).AddComponent<ACTunnelAudioTrigger>();
+			fence = Sound(Box("Fence", new Vector3(2, 1, 0), 4, 1, false), true);
 			fence.IsTrigger = false;
 		});
 		Host.Step();
@@ -265,8 +266,8 @@ public class RidingTests {
 			bike = Bike(50);
 			car = Vehicle("Temp Car", 70).AddComponent<TempCar>();
 			foreach (float x in new float[] { 50, 70 }) {
-				Box("Nitro", new Vector3(x, 1, 5));
-				Box("Nitro", new Vector3(x, 1, 8));
+				Box("Nitro", new Vector3(x, 1, 5), 4, 1);
+				Box("Nitro", new Vector3(x, 1, 8), 4, 1);
 			}
 		});
 		Host.Step();
@@ -307,12 +308,6 @@ public class RidingTests {
 		level.gasButton.OnPress(true);
 		Host.Step(Mathf.RoundToInt((3 + seconds) * 60));
 		return PlayerCar();
-	}
-
-	static void Press(ACInputButton button) {
-		button.OnPress(true);
-		Host.Step();
-		button.OnPress(false);
 	}
 
 	int ShownNitros() {
@@ -383,18 +378,9 @@ public class RidingTests {
 	/// A pickup on the track at z: a trigger box with a renderer, obtainable once.
 	/// </summary>
 	static T Pickup<T>(float z) where T : ACItemTrigger {
-		T item = Box(typeof(T).Name, new Vector3(0, 1, z)).AddComponent<T>();
+		T item = Box(typeof(T).Name, new Vector3(0, 1, z), 4, 1).AddComponent<T>();
 		item.gameObject.AddComponent<MeshRenderer>();
 		item.maxTimesObtainable = 1;
 		return item;
-	}
-
-	static GameObject Box(string name, Vector3 at, float length = 1, bool trigger = true) {
-		GameObject box = new GameObject(name);
-		box.transform.position = at;
-		BoxCollider collider = box.AddComponent<BoxCollider>();
-		collider.isTrigger = trigger;
-		collider.size = new Vector3(4, 2, length);
-		return box;
 	}
 }

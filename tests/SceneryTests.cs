@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Helpers;
 
 /// <summary>
 /// The scenery and effects jobs, in small scenes of their own, or in the "Level 1" scene where
@@ -400,10 +401,6 @@ public class SceneryTests {
 		go.transform.position = at;
 		go.AddComponent<MeshRenderer>();
 		return go;
-	}
-
-	static void Near(Vector3 expected, Vector3 actual, float within = 0.01f) {
-		Assert.True((expected - actual).magnitude < within, "expected " + expected + ", was " + actual);
 	}
 
 	static void AllAt(float radius, Mesh mesh) {
