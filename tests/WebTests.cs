@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -67,32 +64,13 @@ public class WebTests {
 		}
 	}
 
-	/// <summary>A black RGB image: signature, IHDR, IDAT of zlib'd rows, IEND.</summary>
+	/// <summary>
+	/// A PNG file's start, as far as the stand-in reads it: the signature, then the header chunk's
+	/// length, type, width and height.
+	/// </summary>
 	static byte[] Png(int width, int height) {
-		MemoryStream png = new MemoryStream();
-		png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
-		Chunk(png, "IHDR", BigEndian(width).Concat(BigEndian(height)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
-		MemoryStream rows = new MemoryStream();
-		using (ZLibStream z = new ZLibStream(rows, CompressionLevel.Optimal, true)) {
-			z.Write(new byte[height * (1 + 3 * width)]);
-		}
-		Chunk(png, "IDAT", rows.ToArray());
-		Chunk(png, "IEND", new byte[0]);
-		return png.ToArray();
-	}
-
-	static void Chunk(Stream png, string type, byte[] data) {
-		byte[] typed = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-		uint crc = 0xFFFFFFFF;
-		foreach (byte b in typed) {
-			crc ^= b;
-			for (int k = 0; k < 8; k++) {
-				crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-			}
-		}
-		png.Write(BigEndian(data.Length));
-		png.Write(typed);
-		png.Write(BigEndian((int)~crc));
+		byte[] start = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' };
+		return start.Concat(BigEndian(width)).Concat(BigEndian(height)).ToArray();
 	}
 
 	static byte[] BigEndian(int value) {
