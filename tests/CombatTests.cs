@@ -296,6 +296,15 @@ public class CombatTests {
 		Drive(300, () => false, 3);
 		Assert.True(level.opponent.rigidbody.velocity.magnitude < crashSpeed / 2);
 		Assert.True((level.opponent.transform.position - Player.transform.position).magnitude > 20);
+
+		// In a new race, it leaves at once when the player's nitro fires.
+		Race();
+		Assert.True(Drive(160, () => InReach(Bike.rightEnemy), 12));
+		Host.Build(() => Box("Nitro", Player.transform.position + new Vector3(0, 0, 5)).AddComponent<ACItemNitroTrigger>());
+		Assert.True(Drive(160, () => level.nitroButton.gameObject.activeSelf, 2));
+		Assert.True(Bike.rightEnemy);
+		Press(level.nitroButton);
+		Assert.False(Bike.rightEnemy);
 	}
 
 	[Fact]
