@@ -614,6 +614,7 @@ public class ACAttack : MonoBehaviour {
 		if(isAttackingWithWeapon){
 			nextWeaponAttackMoment-= Time.deltaTime;
 			if(nextWeaponAttackMoment <= 0) {
+				nextWeaponAttackMoment = float.PositiveInfinity;
 				float distance = Mathf.Pow(m_AttackDistance, 2.0f);
 					
 				float curLeftEnemyDist = float.PositiveInfinity;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class ACComputerCheckpoints : MonoBehaviour {
 	//Waypoint triggers
 	int checkpoints;
-	int lap = 1;
+	int lap = 0;
 	int waypointLength = 20;
 	
 	public void OnTriggerEnter(Collider other){
@@ -25,9 +25,9 @@ public class ACComputerCheckpoints : MonoBehaviour {
 			other.gameObject.name = "Cube4";
 			checkpoints++;
 		}
-		// Both tests must hold, so at least 21 checkpoints are needed before the lap advances and
-		// the count resets to zero.
-		if(checkpoints >= waypointLength && checkpoints > 20){
+		// Both tests must hold, so all 20 checkpoints are needed before the lap advances and the
+		// count resets to zero.
+		if(checkpoints >= waypointLength && checkpoints >= 20){
 			checkpoints = 0;
 			lap++;
 		}		

@@ -446,9 +446,9 @@ public class ACComputerControl : MonoBehaviour {
 	}
 
 	public float GetSpeed(Rigidbody body){
-		// Forward speed along this car's own axis, m/s to km/h (x3.6); negative when moving
+		// Forward speed along the body's own axis, m/s to km/h (x3.6); negative when moving
 		// backward.
-		return transform.InverseTransformDirection(body.velocity).z * 3600 / 1000;
+		return body.transform.InverseTransformDirection(body.velocity).z * 3600 / 1000;
 	}
 
 	/// <summary>

@@ -77,7 +77,7 @@ public class ACInput : MonoBehaviour
 			
             if (nextVert != lastNextVert)
             {
-                lastVert = nextVert;
+                lastVert = vert;
                 vertStep = 0.0f;
             }
 			

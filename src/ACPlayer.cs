@@ -144,9 +144,9 @@ public class ACPlayer : MonoBehaviour
 		// Check for crashes
 		float angle = transform.localRotation.eulerAngles.z;
 		
-		// Roll between 60 and 300 degrees counts as tipped over; eulerAngles z is already 0 to
-		// 360, so Abs changes nothing.
-		if(Mathf.Abs(angle) > 60.0f && Mathf.Abs(angle) < 360 - 60.0f && !m_Attack.HasCrashed())
+		// Roll between crashSlopeLimit and 360 less it (60 and 300 degrees by default) counts as
+		// tipped over; eulerAngles z is already 0 to 360, so Abs changes nothing.
+		if(Mathf.Abs(angle) > crashSlopeLimit && Mathf.Abs(angle) < 360 - crashSlopeLimit && !m_Attack.HasCrashed())
 		{
 			if(m_Attack.IsInAir())
 			{

@@ -44,28 +44,28 @@ public class SmoothFollowNew : MonoBehaviour
 		input = FindObjectOfType(typeof(ACInput)) as ACInput;
 		rankingScript = FindObjectOfType(typeof(ranking)) as ranking;
 
+		//Do we need to choose a different car?
+		if (debugMode) {
+			carspawnPrefab = playerBikes[bikeIndex];
+		} else {
+			foreach (GameObject playerBike in playerBikes) {
+				RiderBikeSelector riderBikeSelector = playerBike.GetComponent<RiderBikeSelector>();
+				if (riderBikeSelector!=null && riderBikeSelector.IsSelectedModel()) {
+					carspawnPrefab = playerBike;
+					break;
+				}
+			}
+
+		}
+		//If we still didn't pick a bike use the first one.
+		if (carspawnPrefab == null) {
+			carspawnPrefab = playerBikes[0];
+		}
+
 		//Now instantiate a car and aim the cameras at it.
 		spawn = GameObject.FindWithTag("Respawn");
 
 		if (spawn != null) {
-			//Do we need to choose a different car?
-			if (debugMode) {
-				carspawnPrefab = playerBikes[bikeIndex];
-			} else {
-				foreach (GameObject playerBike in playerBikes) {
-					RiderBikeSelector riderBikeSelector = playerBike.GetComponent<RiderBikeSelector>();
-					if (riderBikeSelector!=null && riderBikeSelector.IsSelectedModel()) {
-						carspawnPrefab = playerBike;
-						break;
-					}
-				}
-
-			}
-			//If we still didn't pick a bike use the first one.
-			if (carspawnPrefab == null) {
-				carspawnPrefab = playerBikes[0];
-			}
-
 			instantiatedCar = Instantiate(
 				carspawnPrefab,
 				spawn.transform.position,

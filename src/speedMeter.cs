@@ -40,7 +40,7 @@ public class speedMeter : MonoBehaviour {
 		dialPos.y=Screen.height-220;
 		
 		//get the speed from the player rigidbody		
-		if (player.rigidbody) {
+		if (player && player.rigidbody) {
 
 			// Local forward velocity in m/s times 3.6 gives km/h, so 10 m/s shows 36. Moving
 			// backwards gives a negative value.

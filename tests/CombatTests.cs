@@ -62,7 +62,7 @@ public class CombatTests {
 
 	/// <summary>
 	/// Tricks at a slow pace, that draws no opponent, until the bonus bar is full; the button is
-	/// pressed again every 5 s, since a trick lasts 10 s.
+	/// pressed again every 5 s, since a trick lasts 10 s. Both buttons are let go at the end.
 	/// </summary>
 	void TrickUntilTheBarIsFull() {
 		UISlider bar = level.bonusBar.GetComponent<UISlider>();
@@ -72,6 +72,7 @@ public class CombatTests {
 			return bar.sliderValue == 1;
 		}, 30));
 		level.trickButton.OnPress(false);
+		level.gasButton.OnPress(false);
 	}
 
 	[Fact]
@@ -97,10 +98,19 @@ public class CombatTests {
 		TrickUntilTheBarIsFull();
 		Host.Step();
 		Assert.Equal("9", level.overlay.bonusLabel.text);
-		Assert.True(Drive(200, () => InReach(Side), 8));
+		// Swung while the enemy is still out of reach, the weapon misses at its attack moment, and
+		// the enemy that comes into reach later in the swing is not hit.
+		Assert.True(Drive(200, () => Side && Vector3.Distance(Side.transform.position, Player.transform.position) < 5, 8));
 		score = Score;
 		Press(level.attackButton);
-		Assert.True(Rider.animation.IsPlaying(Bike.leftEnemy ? "weapon-left" : "weapon-right"));
+		string swing = Bike.leftEnemy ? "weapon-left" : "weapon-right";
+		Assert.True(Rider.animation.IsPlaying(swing));
+		Assert.True(Drive(200, () => !Rider.animation.IsPlaying(swing), 2));
+		Assert.True(InReach(Side));
+		Assert.False(level.enemy.HasCrashed());
+		Assert.Equal(score, Score);
+		Press(level.attackButton);
+		Assert.True(Rider.animation.IsPlaying(swing));
 		Host.Step(12);
 		Assert.False(level.enemy.HasCrashed());
 		Host.Step(8);

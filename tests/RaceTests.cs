@@ -252,6 +252,19 @@ public class RaceTests {
 		Host.Step();
 		Assert.False(level.follow.isTargetRagdolling);
 		Assert.Same(GameObject.FindWithTag("player").GetComponent<ACPlayer>().cameraPos[0], level.follow.target);
+
+		// A Respawn that appears only after the start gets the saved rider's bike then; until
+		// then the speed meter waits for a bike.
+		Host.Load(1);
+		level = Scenes.level;
+		level.respawn.SetActive(false);
+		Host.Step();
+		Assert.Null(GameObject.FindWithTag("player"));
+		Assert.Empty(Host.Errors);
+		level.respawn.SetActive(true);
+		Host.Step();
+		looks = GameObject.FindWithTag("player").GetComponent<RiderBikeSelector>();
+		Assert.Equal("rider 2", looks.riderRenderer.material.mainTexture.name);
 	}
 
 	[Fact]

@@ -26,7 +26,10 @@ public class RidingTests {
 		Transform bike = car.transform;
 		level.gasButton.OnPress(true);
 		Input.SetAxis("Horizontal", 1);
-		Host.Step(170);
+		// The gas button's input comes in smoothly over smoothTime (0.2 s).
+		Host.Step(6);
+		Assert.InRange(level.input.GetVertical(), 0.1f, 0.9f);
+		Host.Step(164);
 		Assert.InRange(car.GetSpeed(), -1, 1);
 		Assert.Equal(0, bike.eulerAngles.y);
 
