@@ -134,6 +134,9 @@ public class mainmenu : MonoBehaviour
     GameObject adMobHelper;
 
     bool postedMessage;
+
+    // Set by a swipe and cleared once no finger is down, so one touch swipes once.
+    bool swiped;
 	
 	public void InitializeScreenMatrix()
     {
@@ -836,9 +839,15 @@ public class mainmenu : MonoBehaviour
 				optionsTexture.enabled = enable;
 				helpTexture.enabled = enable;
 				
-				shareTexture.enabled = enable;
+				if (shareTexture)
+				{
+					shareTexture.enabled = enable;
+				}
 				
-				achievementsTexture.enabled = enable;
+				if (achievementsTexture)
+				{
+					achievementsTexture.enabled = enable;
+				}
 				break;
 			case optionsState:
 				highQualityTexture.enabled = enable;
@@ -872,7 +881,8 @@ public class mainmenu : MonoBehaviour
 
     /// <summary>
     /// Reads only the first touch and only in a frame where it moved. deltaPosition is the movement
-    /// since the last frame, so a slow drag may never pass the threshold.
+    /// since the last frame, so a slow drag may never pass the threshold. A touch counts once,
+    /// however many frames and OnGUI calls it moves through.
     /// </summary>
     public bool GetSwipe(string dir)
     {
@@ -880,7 +890,7 @@ public class mainmenu : MonoBehaviour
 
         if (touchCount > 0)
         {
-            if (Input.GetTouch(0).phase == TouchPhase.Moved)
+            if (Input.GetTouch(0).phase == TouchPhase.Moved && !swiped)
             {
                 // Example: with swipeDistance 1 the threshold is 1 squared, or 1. A move of (-2,
                 // 0) gives 4 and counts as "Next".
@@ -896,6 +906,7 @@ public class mainmenu : MonoBehaviour
                         // Dragging left means "Next" and dragging right means "Back".
                         if (Input.GetTouch(0).deltaPosition.x < 0)
                         {
+                            swiped = true;
                             return true;
                         }
                     }
@@ -904,11 +915,16 @@ public class mainmenu : MonoBehaviour
                     {
                         if (Input.GetTouch(0).deltaPosition.x > 0)
                         {
+                            swiped = true;
                             return true;
                         }
                     }
                 }
             }
+        }
+        else
+        {
+            swiped = false;
         }
 
         return false;

@@ -9,7 +9,7 @@ public class MainMenuManager:MonoBehaviour
 {
 	
 		//Storing Quality Options in an array which can be gotten from QualitySettings.names
-		string []names = QualitySettings.names;
+		string []names;
 		
 		//This int i is required to know the Constant for the Quality Option. 
 		//Low = 1, Medium = 2 and High = 3
@@ -23,6 +23,7 @@ public class MainMenuManager:MonoBehaviour
 	
 	     void  Start ()
 	        {
+	        	names = QualitySettings.names;
 	        }
 
 	
@@ -101,7 +102,7 @@ public class MainMenuManager:MonoBehaviour
 					
 				//this is to get available quality options set and print it to debug
 				for (i = 0; i < names.Length; ++i) {
-					Debug.Log ("Available Quality Options Are " +i);}
+					Debug.Log ("Available Quality Options Are " +names[i]);}
 				
 				return;
 			

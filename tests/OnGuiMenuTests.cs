@@ -28,9 +28,10 @@ public class OnGuiMenuTests {
 			menu = new GameObject("Menu").AddComponent<mainmenu>();
 			menu.carsel = carsel;
 			menu.load = load;
-			// Every texture field gets a button of its own, as the inspector would assign them.
+			// Every texture field but the optional share and achievements ones gets a button of its
+			// own, as the inspector would assign them.
 			foreach (FieldInfo field in typeof(mainmenu).GetFields()) {
-				if (field.FieldType == typeof(GUITexture)) {
+				if (field.FieldType == typeof(GUITexture) && field.Name != "shareTexture" && field.Name != "achievementsTexture") {
 					field.SetValue(menu, Button(field.Name));
 				}
 			}
@@ -72,6 +73,8 @@ public class OnGuiMenuTests {
 
 	[Fact]
 	public void BikeAndLevelChoiceHonourTheirGatesAndRaceLoadsTheLevel() {
+		// Start went through to the end without the optional textures.
+		Assert.Equal(500, PlayerPrefs.GetInt("Level unlock XP 1"));
 		Assert.Contains("Your Points 0", Host.Labels);
 		Click(menu.playGameTexture);
 		Assert.Equal(carsel.bikeTargets[0], carsel.target);
@@ -81,8 +84,11 @@ public class OnGuiMenuTests {
 		Assert.DoesNotContain("selectLevelTexture", Host.Labels);
 		Click(menu.selectLevelTexture);
 		Assert.False(PlayerPrefs.HasKey("selectedRider"));
+		// A swipe over two frames steps once; the finger is lifted before the next.
+		Swipe(-5);
 		Swipe(-5);
 		Assert.Equal(1, carsel.whichcar);
+		Host.Step();
 		PlayerPrefs.SetInt("Player XP", 150);
 		Swipe(5);
 		Assert.Equal(carsel.bikeTargets[1], carsel.target);
