@@ -7,7 +7,7 @@ public class AerodynamicResistance : MonoBehaviour
 {
 	public Vector3 coefficients = new Vector3(3.0f, 4.0f, 0.5f);
 	
-	private void Update()
+	private void FixedUpdate()
 	{
 	    Vector3 localV;
 	    localV = transform.InverseTransformDirection(rigidbody.velocity);

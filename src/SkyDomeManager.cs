@@ -140,10 +140,10 @@ public class SkyDomeManager :MonoBehaviour
 
 		MeshFilter filter = (MeshFilter)GetComponent(typeof(MeshFilter));
 		
-		filter.mesh.triangles = triangles;
 		filter.mesh.vertices = vertices;
 		filter.mesh.normals = normals;
 		filter.mesh.uv = uv;
+		filter.mesh.triangles = triangles;
 		
 		/* Done */
 	}

@@ -6,7 +6,7 @@ public class producenextone : MonoBehaviour
 	public GameObject nextprefab;
 	public Vector3 posi;
 
-     void start()
+     void Start()
 	 {
 
 	 Instantiate(nextprefab);

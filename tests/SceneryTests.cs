@@ -217,9 +217,11 @@ public class SceneryTests {
 		});
 		Host.Step(1, 0.02f);
 		Assert.Equal(Vector3.zero, marker.transform.position);
-		Host.Step(1, 0.02f);
-		// x: 2 - 2 * 2 * 2 * 3 * 0.02; z: 10 - 10 * 10 * 2 * 0.5 * 0.02.
+		// Each physics step (0.02 s), x: 2 - 2 * 2 * 2 * 3 * 0.02; z: 10 - 10 * 10 * 2 * 0.5 * 0.02.
 		Near(new Vector3(1.52f, 0, 8), glider.rigidbody.velocity);
+		// Twice the frame rate slows it as much per physics step.
+		Host.Step(2, 0.01f);
+		Near(new Vector3(1.52f - 1.52f * 1.52f * 6 * 0.02f, 0, 8 - 8 * 8 * 0.02f), glider.rigidbody.velocity);
 
 		level.follow.enabled = true;
 		anchor.transform.position = new Vector3(3, 4, 5);
@@ -373,11 +375,12 @@ public class SceneryTests {
 		staticscript.goStatic = true;
 		Host.Step();
 		Assert.False(staticscript.goStatic);
-		// The lower-case start() is never called: nothing yet. Each copy found is renamed, so the
+		// Start makes the first one, then each message another. Each copy found is renamed, so the
 		// next find is a new one.
-		Assert.Null(GameObject.Find("Next One"));
-		for (int i = 1; i <= 2; i++) {
-			producer.SendMessage("nextone");
+		for (int i = 0; i <= 2; i++) {
+			if (i > 0) {
+				producer.SendMessage("nextone");
+			}
 			GameObject made = GameObject.Find("Next One");
 			Near(new Vector3(5, 0, 0), made.transform.position);
 			made.name = "Made " + i;
