@@ -179,7 +179,6 @@ public class ACAttack : MonoBehaviour {
 					animation.CrossFade("drive-hit1");
 				}
 			} else if( m_iHitPoints == 1 ) {
-				ACPlayer player = gameObject.transform.GetComponent<ACPlayer>();
 				if( acPlayer ) {
 					acPlayer.Ragdoll(m_Ranking.decLives());
 				}
@@ -295,7 +294,7 @@ public class ACAttack : MonoBehaviour {
         wheelieTime = wheelieLoopEndTime - wheelieLoopStartTime;
         rideTime = rideLoopEndTime - rideLoopStartTime;
         stoppie180Time = stoppie180LoopEndTime - stoppie180LoopStartTime;
-        drift180Time = drift180LoopEndTime - drift180LoopStartTime; ;
+        drift180Time = drift180LoopEndTime - drift180LoopStartTime;
         highchairTime = highchairLoopEndTime - highchairLoopStartTime;
         flamingoTime = flamingoLoopEndTime - flamingoLoopStartTime;
         spreaderTime = spreaderLoopEndTime - spreaderLoopStartTime;
@@ -495,8 +494,6 @@ public class ACAttack : MonoBehaviour {
 				return;
 			}
 		}
-		int computerLayer = LayerMask.NameToLayer("Computer"); 
-	
 		ACPlayer player = transform.parent.GetComponent<ACPlayer>();
 		// Real time is used here, so the stunt limit also runs while the game time scale is
 		// changed.

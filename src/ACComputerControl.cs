@@ -190,14 +190,12 @@ public class ACComputerControl : MonoBehaviour {
 
 		Transform[] potentialWaypoints = waypointContainer.GetComponentsInChildren<Transform>();
 		waypoints.Clear();
-		int idx = 0;
 		// GetComponentsInChildren includes the container itself, so it is skipped; the rest keep
 		// hierarchy order as track order.
 		foreach (Transform potentialWaypoint in potentialWaypoints) {
 			if (potentialWaypoint != waypointContainer.transform) {
 				waypoints.Add(potentialWaypoint);
 			}
-			++idx;
 		}
 	}
 
@@ -294,14 +292,6 @@ public class ACComputerControl : MonoBehaviour {
 		Vector3 target = new Vector3();
 		// Player-local position; positive x means this car is on the player's right.
 		Vector3 relPosPlr = playerObject.transform.InverseTransformPoint(transform.position);
-		Vector3 offsetTarget = (target - transform.position).normalized;
-
-		Vector3 playerVel = playerObject.rigidbody.velocity;
-		Vector3 targetVel = (offsetTarget * (target - rigidbody.position).sqrMagnitude) * 1.0f;
-		
-		Vector3 targetVelLocal = playerObject.transform.InverseTransformDirection(targetVel);
-		
-		Vector3 lookTarget = (target - transform.position).normalized;
 		
 		// List index of the current waypoint within this lap.
 		int currentWayPntFake = currentWaypoint - waypoints.Count * (lap-1);
@@ -327,11 +317,6 @@ public class ACComputerControl : MonoBehaviour {
 					}
 		}
 		
-		RaycastHit hit;
-		float sampleDist = 1000;
-		float tolF = 0.25f;
-		bool sweepTest = false;
-		
 		float minPlayerSpeed = 100;
 		if(isCop){
 			minPlayerSpeed = 0;
@@ -345,7 +330,6 @@ public class ACComputerControl : MonoBehaviour {
 				Mathf.Abs(waypointDiff) < 2 &&
 				playerSpeed > minPlayerSpeed &&
 			   sqrDistPlr < cloakDist*cloakDist && isOnWrongSidePlr && !vehCont.IsInNitro() ){
-				sweepTest = true;
 				isTargetingPlayer = true;
 			}
 		}else{
@@ -354,13 +338,11 @@ public class ACComputerControl : MonoBehaviour {
 				Mathf.Abs(waypointDiff) < 2 &&
 				playerSpeed > minPlayerSpeed &&
 				sqrDistPlr < cloakDist*cloakDist && isOnWrongSidePlr && !vehCont.IsInNitro() ){
-				sweepTest = true;
 				isTargetingPlayer = true;
 			}
 		}
 		
 		if(false == playerScript.gameObject.activeInHierarchy){
-			sweepTest = false;
 			isTargetingPlayer = false;
 		}
 		
@@ -456,9 +438,8 @@ public class ACComputerControl : MonoBehaviour {
 	/// </summary>
 	public int GetNextWay(int idx){
 		int waypointIdx = idx + 1;
-		int waypointCount = waypoints.Count;
-		int outOfRange = waypointCount - 1;
-		if(waypointIdx > outOfRange){
+		int lastIdx = waypoints.Count - 1;
+		if(waypointIdx > lastIdx){
 			waypointIdx = 0;
 		}
 		return waypointIdx;
@@ -469,10 +450,9 @@ public class ACComputerControl : MonoBehaviour {
 	/// </summary>
 	public int GetPrevWay(int idx){
 		int waypointIdx = idx - 1;
-		int waypointCount = waypoints.Count;
-		int outOfRange = waypointCount - 1;
+		int lastIdx = waypoints.Count - 1;
 		if(waypointIdx < 0){
-			waypointIdx = outOfRange;
+			waypointIdx = lastIdx;
 		}
 		return waypointIdx;
 	}
@@ -567,7 +547,7 @@ public class ACComputerControl : MonoBehaviour {
 		Transform plrTrans = playerObject.transform;
 		Vector3 curPos = plrTrans.position;
 		float distToNextWayPlr = GetNextWayDist(curWay, curPos);
-		int wayDist = Mathf.FloorToInt( Mathf.Max(absWayDiff - 1, 0 ) );
+		int wayDist = Mathf.Max(absWayDiff - 1, 0);
 		float distBetWays = GetWayWayDist(curWay, wayDist);
 		int trackCurWay = GetTrackWaypoint();
 		Vector3 curVehPos = transform.position;
@@ -596,9 +576,8 @@ public class ACComputerControl : MonoBehaviour {
 	}
 
 	public float GetPlrDist(){
-		int currentWayPnt = currentWaypoint;
 		int checkPnt = rankScript.GetCheckpoints();
-		int wayPntDiff = currentWayPnt - checkPnt;
+		int wayPntDiff = currentWaypoint - checkPnt;
 		int absWayDiff = Mathf.Abs(wayPntDiff);
 		
 		float dist = 0;
@@ -705,10 +684,9 @@ public class ACComputerControl : MonoBehaviour {
 		// sunk into.
 		transform.position = new Vector3(transform.position.x, transform.position.y + 10, transform.position.z);
 
-		bool hit;
 		RaycastHit vInfo;
 		/* Sweep down to find where the ground is below us */
-		hit = rigidbody.SweepTest(-transform.up, out vInfo, 1000);
+		bool hit = rigidbody.SweepTest(-transform.up, out vInfo, 1000);
 		if ( hit )
 		{
 			transform.position = new Vector3( transform.position.x, transform.position.y - vInfo.distance, transform.position.z );

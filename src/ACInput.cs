@@ -271,8 +271,7 @@ public class ACInput : MonoBehaviour
 	//If we just pressed the trick button
 	public bool GetTrickDown()
 	{
-        bool curTrick = true;
-		return !lastTrick && (trick == curTrick);
+		return !lastTrick && trick;
 	}
 	
 	//If we just released the trick button
@@ -300,8 +299,7 @@ public class ACInput : MonoBehaviour
 	
 	public bool GetCameraDown()
 	{
-        bool curCamera = true;
-        return !lastCameraPosition && (cameraPosition == curCamera);
+        return !lastCameraPosition && cameraPosition;
 	}
 	
 	public bool GetCameraUp()

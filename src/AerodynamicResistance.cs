@@ -9,10 +9,8 @@ public class AerodynamicResistance : MonoBehaviour
 	
 	private void FixedUpdate()
 	{
-	    Vector3 localV;
-	    localV = transform.InverseTransformDirection(rigidbody.velocity);
-		Vector3 vv;
-		vv = new Vector3 (Mathf.Abs(localV.x), Mathf.Abs(localV.y), Mathf.Abs(localV.z)); 
+	    Vector3 localV = transform.InverseTransformDirection(rigidbody.velocity);
+		Vector3 vv = new Vector3 (Mathf.Abs(localV.x), Mathf.Abs(localV.y), Mathf.Abs(localV.z)); 
 		
 		// Counteract velocity along x^2, y^2 and z^2	
 	    Vector3 aeroForce = Vector3.Scale(Vector3.Scale(localV, vv), -2 * coefficients);

@@ -4,10 +4,6 @@ public class NitroSetter : MonoBehaviour
 {
 	public GameObject[] nitros;
 	
-	public NitroSetter()
-	{
-	}
-	
 	public void SetNitros(int totalNitros)
 	{
 		for (int i = 0; i < nitros.Length; ++i)

@@ -3,7 +3,6 @@ using UnityEngine;
 public class SkyDomeManager :MonoBehaviour
 {
 
-	/* SkyDome.cs */
 	float lastRadius;
 	public float radius;
 	public int divisionsAround;
@@ -144,8 +143,6 @@ public class SkyDomeManager :MonoBehaviour
 		filter.mesh.normals = normals;
 		filter.mesh.uv = uv;
 		filter.mesh.triangles = triangles;
-		
-		/* Done */
 	}
 	
 

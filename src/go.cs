@@ -3,10 +3,6 @@ using UnityEngine;
 public class go : MonoBehaviour
 {
 
-    public go()
-    {
-    }
-
     /// <summary>
     /// Only sets the static flag. Nothing in this class clears it.
     /// </summary>

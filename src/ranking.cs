@@ -188,7 +188,6 @@ public class ranking : MonoBehaviour
 	public void whoislead()
 	{
 		int i = 0;
-		int j = 0;
 		int n = opponents.Length;
 		arrayLen = opponents.Length+1;
 		for (i = 0; i < opponents.Length; i++)
@@ -414,8 +413,6 @@ public class ranking : MonoBehaviour
 		// facing the next one and wrapping to 0 after the last.
 		if (m_Waypoints.Count > 1)
 		{
-			Transform nextpos = m_Waypoints[GetTrackCheckpoint()];
-			
 			int iTrackCheckpointLook = GetTrackCheckpoint()+1;
 			if (iTrackCheckpointLook>=m_Waypoints.Count) iTrackCheckpointLook-=m_Waypoints.Count;
 			Transform targetpos = m_Waypoints[iTrackCheckpointLook];
