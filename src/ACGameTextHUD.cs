@@ -5,9 +5,9 @@ public class ACGameTextHUD : MonoBehaviour {
     public GUIStyle hudStyle;
     
     private float actualHorizontal = 0f;
-    private const float nativeVertical = 960f;
-    private const float nativeHorizontal = 640f;
-    private Vector3 GUIsF = Vector3.zero;
+    private const float nativeHorizontal = 960f;
+    private const float nativeVertical = 640f;
+    private Vector3 guiScale = Vector3.zero;
     private float guiRatio = 1f;
     
     //Screen rects
@@ -23,9 +23,9 @@ public class ACGameTextHUD : MonoBehaviour {
     {
         //calculate the aspect ratio
         actualHorizontal = Screen.width;
-        guiRatio = actualHorizontal / nativeVertical;
+        guiRatio = actualHorizontal / nativeHorizontal;
 
-        GUIsF = new Vector3(guiRatio, guiRatio, 1.0f);
+        guiScale = new Vector3(guiRatio, guiRatio, 1.0f);
     }
 	
 	public void Start()
@@ -37,7 +37,7 @@ public class ACGameTextHUD : MonoBehaviour {
 	
     public void OnGUI()
     {
-        GUI.matrix = Matrix4x4.TRS(new Vector3(Screen.width / 2 - 140 * GUIsF.x, GUIsF.y, 0.0f), Quaternion.identity, GUIsF);
+        GUI.matrix = Matrix4x4.TRS(new Vector3(Screen.width / 2 - 140 * guiScale.x, guiScale.y, 0.0f), Quaternion.identity, guiScale);
         
         GUI.Label( new Rect(-320, 2, 200, 80), "SCORE " + rankScript.playerScore, hudStyle );
         GUI.Label( new Rect(120, 2, 200, 80), Mathf.Floor(rankScript.m_fCheckpointTime).ToString(), hudStyle );

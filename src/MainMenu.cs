@@ -104,18 +104,17 @@ public class mainmenu : MonoBehaviour
     int steer;
 
     /// <summary>
-    /// Reference layout size. InitializeScreenMatrix divides the screen width by this value, not by
-    /// nativeHorizontal.
+    /// Reference layout size, 960x640.
     /// </summary>
-    float nativeVertical = 960;
+    float nativeHorizontal = 960;
 
-    float nativeHorizontal = 640;
+    float nativeVertical = 640;
 
     float actualHorizontal;
 
     float guiRatio;
 
-    Vector3 GUIsF;
+    Vector3 guiScale;
 
     public bool doesResetData;
 	
@@ -141,9 +140,9 @@ public class mainmenu : MonoBehaviour
 	public void InitializeScreenMatrix()
     {
         actualHorizontal = Screen.width;
-        // Example: a 1920-pixel-wide screen gives guiRatio 1920 / 960 = 2, so GUIsF is (2, 2, 1).
-        guiRatio = actualHorizontal / nativeVertical;
-        GUIsF = new Vector3(guiRatio, guiRatio, 1);
+        // Example: a 1920-pixel-wide screen gives guiRatio 1920 / 960 = 2, so guiScale is (2, 2, 1).
+        guiRatio = actualHorizontal / nativeHorizontal;
+        guiScale = new Vector3(guiRatio, guiRatio, 1);
     }
 	
 	
@@ -328,8 +327,8 @@ public class mainmenu : MonoBehaviour
         // Insets are authored for a 960x640 screen. The smaller of the two ratios keeps every
         // element inside both axes. Example: at 1280x720, hRatio is 1.333 and vRatio is 1.125, so
         // 1.125 is used.
-        float hRatio = Screen.width / 960f;
-        float vRatio = Screen.height / 640f;
+        float hRatio = Screen.width / nativeHorizontal;
+        float vRatio = Screen.height / nativeVertical;
         float relativeRatio = 0;
         if (hRatio < vRatio)
         {
@@ -418,8 +417,8 @@ public class mainmenu : MonoBehaviour
 	/// </summary>
 	public void setupGuiTexture(GUITexture texture)
 	{
-		float hRatio = Screen.width / 960f;
-		float vRatio = Screen.height / 640f;
+		float hRatio = Screen.width / nativeHorizontal;
+		float vRatio = Screen.height / nativeVertical;
 		float relativeRatio = 0;
 		if (hRatio < vRatio)
 		{
