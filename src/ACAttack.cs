@@ -94,10 +94,10 @@ public class ACAttack : MonoBehaviour {
 	private bool		m_bIsAttackingRight;
 	private bool		m_bIsAttackingLeft;
 	private bool        m_bIsTricking;
-	private float		m_bTrickLength;
-	private float		m_bTrickLoopStartTime;
-	private float		m_bTrickLoopLength;
-	private float		m_bTrickCurrentTime;
+	private float		m_fTrickLength;
+	private float		m_fTrickLoopStartTime;
+	private float		m_fTrickLoopLength;
+	private float		m_fTrickCurrentTime;
 	private bool		m_bIsSkiing;
 	private int			m_iScore;
 	private int         m_iTrickScore;
@@ -533,7 +533,7 @@ public class ACAttack : MonoBehaviour {
 						isRightAttack = true;
 					}
 
-					bool instaKill = false;
+					bool hitsAtOnce = false;
 					int selWeapon = AllStatsManager.GetSelectedWeapon();
 					if(isRightAttack){
 						// A weapon is used only during the bonus window with a weapon selected. A
@@ -557,7 +557,7 @@ public class ACAttack : MonoBehaviour {
 							isAttackingWithWeapon = true;
 							nextWeaponAttackMoment = rightWeaponAttackMoments[weaponInd];
 						} else {
-							instaKill = true;
+							hitsAtOnce = true;
 							animation.CrossFade("kick-right");
 						}
 					} else {
@@ -579,13 +579,13 @@ public class ACAttack : MonoBehaviour {
 							isAttackingWithWeapon = true;
 							nextWeaponAttackMoment = leftWeaponAttackMoments[weaponInd];
 						} else {
-							instaKill = true;
+							hitsAtOnce = true;
 							animation.CrossFade("punch-left");
 						}
 					}
 					// A punch or kick hits at once if the enemy is in range. A weapon attack
 					// instead hits after its own attack moment, further down.
-					if( instaKill && shortestDist < distance ) {
+					if( hitsAtOnce && shortestDist < distance ) {
 						ACEnemy computer = enemy.GetComponentInChildren<ACEnemy>();
 						
 						computer.OnHit();
@@ -740,118 +740,118 @@ public class ACAttack : MonoBehaviour {
 				// Reset speed to forward, because a cancelled trick may have left the clip at -1.
 				animation[trickAnim].speed = 1.0f;
 				animation[trickAnim].wrapMode = WrapMode.Once;
-				m_bTrickCurrentTime = 0.0f;
+				m_fTrickCurrentTime = 0.0f;
 				animation.CrossFade(trickAnim);
 				
 				// The switch reads the clip's own name, so each case string must match an
 				// animation clip name exactly. Any other name uses the default window.
-				m_bTrickLength = animation[trickAnim].length;
+				m_fTrickLength = animation[trickAnim].length;
 				switch(animation[trickAnim].name)
 				{
 				    case "wheelie":
-					    m_bTrickLoopStartTime = wheelieLoopStartTime;
-					    m_bTrickLoopLength = wheelieTime;
+					    m_fTrickLoopStartTime = wheelieLoopStartTime;
+					    m_fTrickLoopLength = wheelieTime;
 					    break;
 				
 				    case "drift":
-					    m_bTrickLoopStartTime = driftLoopStartTime;
-						m_bTrickLoopLength = driftTime;
+					    m_fTrickLoopStartTime = driftLoopStartTime;
+						m_fTrickLoopLength = driftTime;
 					    break;
 				
 				    case "ride":
-					    m_bTrickLoopStartTime = rideLoopStartTime;
-						m_bTrickLoopLength = rideTime;
+					    m_fTrickLoopStartTime = rideLoopStartTime;
+						m_fTrickLoopLength = rideTime;
 					    break;
 
                     case "ski":
-					    m_bTrickLoopStartTime = skiLoopStartTime;
-						m_bTrickLoopLength = skiTime;
+					    m_fTrickLoopStartTime = skiLoopStartTime;
+						m_fTrickLoopLength = skiTime;
 					    break;
 
 				    case "highchair":
-					    m_bTrickLoopStartTime = highchairLoopStartTime;
-						m_bTrickLoopLength = highchairTime;
+					    m_fTrickLoopStartTime = highchairLoopStartTime;
+						m_fTrickLoopLength = highchairTime;
 					    break;
 
 				    case "flamingo":
-					    m_bTrickLoopStartTime = flamingoLoopStartTime;
-						m_bTrickLoopLength = flamingoTime;
+					    m_fTrickLoopStartTime = flamingoLoopStartTime;
+						m_fTrickLoopLength = flamingoTime;
 					    break;
 
 				    case "spreader":
-					    m_bTrickLoopStartTime = spreaderLoopStartTime;
-						m_bTrickLoopLength = spreaderTime;
+					    m_fTrickLoopStartTime = spreaderLoopStartTime;
+						m_fTrickLoopLength = spreaderTime;
 					    break;
 
                     case "highchair-endo":
-					    m_bTrickLoopStartTime = highchairendoLoopStartTime;
-						m_bTrickLoopLength = highchairendoTime;
+					    m_fTrickLoopStartTime = highchairendoLoopStartTime;
+						m_fTrickLoopLength = highchairendoTime;
 					    break;
 
 				    case "end180burn":
-					    m_bTrickLoopStartTime = end180burnLoopStartTime;
-						m_bTrickLoopLength = end180burnTime;
+					    m_fTrickLoopStartTime = end180burnLoopStartTime;
+						m_fTrickLoopLength = end180burnTime;
 					    break;
 
                     case "50/50":
-					    m_bTrickLoopStartTime = s5050LoopStartTime;
-						m_bTrickLoopLength = s5050Time;
+					    m_fTrickLoopStartTime = s5050LoopStartTime;
+						m_fTrickLoopLength = s5050Time;
 					    break;
 
                     case "no hand standup":
-					    m_bTrickLoopStartTime = nostandupwheelieLoopStartTime;
-						m_bTrickLoopLength = nostandupwheelieTime;
+					    m_fTrickLoopStartTime = nostandupwheelieLoopStartTime;
+						m_fTrickLoopLength = nostandupwheelieTime;
 					    break;
 
                     case "no hand sitdown wheelie":
-					    m_bTrickLoopStartTime = nositdownwheelieLoopStartTime;
-						m_bTrickLoopLength = nositdownwheelieTime;
+					    m_fTrickLoopStartTime = nositdownwheelieLoopStartTime;
+						m_fTrickLoopLength = nositdownwheelieTime;
 					    break;
 
                     case "tankstand":
-					    m_bTrickLoopStartTime = tankstandLoopStartTime;
-						m_bTrickLoopLength = tankstandTime;
+					    m_fTrickLoopStartTime = tankstandLoopStartTime;
+						m_fTrickLoopLength = tankstandTime;
 					    break;
 
                     case "ape hanger":
-					    m_bTrickLoopStartTime = apehangerLoopStartTime;
-						m_bTrickLoopLength = apehangerTime;
+					    m_fTrickLoopStartTime = apehangerLoopStartTime;
+						m_fTrickLoopLength = apehangerTime;
 					    break;
 
                     case "switchback":
-					    m_bTrickLoopStartTime = switchbackLoopStartTime;
-						m_bTrickLoopLength = switchbackTime;
+					    m_fTrickLoopStartTime = switchbackLoopStartTime;
+						m_fTrickLoopLength = switchbackTime;
 					    break;
 
 				    // Fallback window for trick clips without their own tuning fields.
 				    default:
-					    m_bTrickLoopStartTime = 0.01f;
-						m_bTrickLoopLength = 0.05f;
+					    m_fTrickLoopStartTime = 0.01f;
+						m_fTrickLoopLength = 0.05f;
 					    break;
 				}
 
                 // Keep the loop window inside the clip. A loop longer than the clip is cut to the
                 // clip length, and a window that runs past the end is moved back. Example: clip
                 // 1.0, start 0.9, length 0.3 gives start 0.7.
-                if(m_bTrickLoopLength > m_bTrickLength) {
-                    m_bTrickLoopLength = m_bTrickLength;
+                if(m_fTrickLoopLength > m_fTrickLength) {
+                    m_fTrickLoopLength = m_fTrickLength;
                 }
-                if(m_bTrickLoopStartTime + m_bTrickLoopLength > m_bTrickLength) {
-                    m_bTrickLoopStartTime = m_bTrickLength - m_bTrickLoopLength;
+                if(m_fTrickLoopStartTime + m_fTrickLoopLength > m_fTrickLength) {
+                    m_fTrickLoopStartTime = m_fTrickLength - m_fTrickLoopLength;
                 }
 			} else {
 				// While a trick is held, its clip plays forward into the loop window and then runs
 				// back and forth inside it. This tracks the clip position by hand, stepping it by
 				// the clip speed each frame and keeping it between 0 and the clip length.
-				m_bTrickCurrentTime = Mathf.Clamp(m_bTrickCurrentTime + animation[trickAnim].speed*Time.deltaTime, 0.0f, m_bTrickLength);
+				m_fTrickCurrentTime = Mathf.Clamp(m_fTrickCurrentTime + animation[trickAnim].speed*Time.deltaTime, 0.0f, m_fTrickLength);
 
 				// When playing backwards and the loop start is reached, turn forward again. The
 				// position is snapped to the boundary so the next frame starts inside the window.
-				if(animation[trickAnim].speed == -1.0f && m_bTrickCurrentTime <= m_bTrickLoopStartTime) {
-						m_bTrickCurrentTime = m_bTrickLoopStartTime;
+				if(animation[trickAnim].speed == -1.0f && m_fTrickCurrentTime <= m_fTrickLoopStartTime) {
+						m_fTrickCurrentTime = m_fTrickLoopStartTime;
 						animation[trickAnim].speed = 1.0f;
-					} else if(animation[trickAnim].speed == 1.0f && m_bTrickCurrentTime >= (m_bTrickLoopStartTime+m_bTrickLoopLength)) {
-						m_bTrickCurrentTime = m_bTrickLoopStartTime + m_bTrickLoopLength;
+					} else if(animation[trickAnim].speed == 1.0f && m_fTrickCurrentTime >= (m_fTrickLoopStartTime+m_fTrickLoopLength)) {
+						m_fTrickCurrentTime = m_fTrickLoopStartTime + m_fTrickLoopLength;
 						animation[trickAnim].speed = -1.0f;
 					}
 			}

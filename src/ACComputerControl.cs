@@ -287,16 +287,16 @@ public class ACComputerControl : MonoBehaviour {
 		int waypointDiff = GetCurrentWaypoint() - rankScript.GetCheckpoints();
 		float playerSpeed = GetSpeed(playerObject.rigidbody);
 		float sqrDistPlr = (playerObject.transform.position - transform.position).sqrMagnitude;
-		float cloakDist = 50;
+		float engageDist = 50;
 		float clipDist = 20;
 		Vector3 target = new Vector3();
 		// Player-local position; positive x means this car is on the player's right.
 		Vector3 relPosPlr = playerObject.transform.InverseTransformPoint(transform.position);
 		
 		// List index of the current waypoint within this lap.
-		int currentWayPntFake = currentWaypoint - waypoints.Count * (lap-1);
-		Vector3 relWayVecPlr = waypoints[currentWayPntFake].InverseTransformPoint(transform.position);
-		Vector3 relPlrVecWay = waypoints[currentWayPntFake].InverseTransformPoint(playerObject.transform.position);
+		int currentWayPntInLap = currentWaypoint - waypoints.Count * (lap-1);
+		Vector3 relWayVecPlr = waypoints[currentWayPntInLap].InverseTransformPoint(transform.position);
+		Vector3 relPlrVecWay = waypoints[currentWayPntInLap].InverseTransformPoint(playerObject.transform.position);
 		// True when the player is farther along the current waypoint's z axis than this car.
 		bool isOnWrongSidePlr = relWayVecPlr.z < relPlrVecWay.z;
 		
@@ -329,7 +329,7 @@ public class ACComputerControl : MonoBehaviour {
 			if(null == playerScript.rightEnemy &&
 				Mathf.Abs(waypointDiff) < 2 &&
 				playerSpeed > minPlayerSpeed &&
-			   sqrDistPlr < cloakDist*cloakDist && isOnWrongSidePlr && !vehCont.IsInNitro() ){
+			   sqrDistPlr < engageDist*engageDist && isOnWrongSidePlr && !vehCont.IsInNitro() ){
 				isTargetingPlayer = true;
 			}
 		}else{
@@ -337,7 +337,7 @@ public class ACComputerControl : MonoBehaviour {
 			if(null == playerScript.leftEnemy &&
 				Mathf.Abs(waypointDiff) < 2 &&
 				playerSpeed > minPlayerSpeed &&
-				sqrDistPlr < cloakDist*cloakDist && isOnWrongSidePlr && !vehCont.IsInNitro() ){
+				sqrDistPlr < engageDist*engageDist && isOnWrongSidePlr && !vehCont.IsInNitro() ){
 				isTargetingPlayer = true;
 			}
 		}
@@ -372,10 +372,10 @@ public class ACComputerControl : MonoBehaviour {
 			Vector3 euTrgt = transform.rotation.eulerAngles;
 			// Squaring the lateral ratio while keeping its sign steers harder the farther off-line
 			// the target is.
-			float prevYaw = euPlr.y + angle*angle * Mathf.Sign( angle );
+			float targetYaw = euPlr.y + angle*angle * Mathf.Sign( angle );
 			
 			Quaternion qTrgt = Quaternion.Euler(euTrgt);
-			Quaternion qCur = Quaternion.Euler(0, prevYaw, 0);
+			Quaternion qCur = Quaternion.Euler(0, targetYaw, 0);
 			transform.rotation = Quaternion.RotateTowards(qTrgt,qCur, 90 * Time.deltaTime);
 			float relTrgtZ = relPosTrgt.z;
 			
@@ -398,9 +398,9 @@ public class ACComputerControl : MonoBehaviour {
 			
 			
 			Vector3 velTmp = (target - transform.position).normalized * vel;
-			Vector3 prevPos = (velTmp * Time.deltaTime);
+			Vector3 step = (velTmp * Time.deltaTime);
 			// Snaps onto the target instead of overshooting it in one frame.
-			if(prevPos.sqrMagnitude > (target-transform.position).sqrMagnitude){
+			if(step.sqrMagnitude > (target-transform.position).sqrMagnitude){
 				transform.position = target;
 			}else{
 				transform.position += velTmp * Time.deltaTime;
@@ -409,7 +409,7 @@ public class ACComputerControl : MonoBehaviour {
 			// Cops only move while attacking the player.
 			if(false == isCop){
 				CalculateState();
-				NavigateTowardsWaypoint3(playerScript);
+				NavigateTowardsWaypoint(playerScript);
 			}
 		}
 
@@ -471,8 +471,8 @@ public class ACComputerControl : MonoBehaviour {
 			return 0;
 		}
 		Transform wayPnt = waypoints[idx];
-		Vector3 diskGlob = transform.position;
-		Vector3 pntLoc = wayPnt.InverseTransformPoint(diskGlob);
+		Vector3 vehGlob = transform.position;
+		Vector3 pntLoc = wayPnt.InverseTransformPoint(vehGlob);
 		float locPntLen = Mathf.Abs(pntLoc.z);
 		return locPntLen;
 	}
@@ -592,7 +592,7 @@ public class ACComputerControl : MonoBehaviour {
 		return dist;
 	}
 
-	public void NavigateTowardsWaypoint3(ACPlayer playerScript){
+	public void NavigateTowardsWaypoint(ACPlayer playerScript){
 		if(stopMoving){
 			TouchGround();
 			if(playerScript.leftEnemy == gameObject){
@@ -619,8 +619,8 @@ public class ACComputerControl : MonoBehaviour {
 		
 		Vector3 dir = (goalPnt - transform.position).normalized;
 		
-		Quaternion way = new Quaternion(0,0,0,0);
-		Quaternion brail = new Quaternion(0,0,0,0);
+		Quaternion fromRot = new Quaternion(0,0,0,0);
+		Quaternion toRot = new Quaternion(0,0,0,0);
 		
 		//Catch up
 		if(catchUp == true){
@@ -661,15 +661,15 @@ public class ACComputerControl : MonoBehaviour {
 			yaw = Mathf.Min(yaw, yawGoal);
 		}
 		
-		way.SetLookRotation(transform.forward);
-		brail.SetLookRotation(dir);
+		fromRot.SetLookRotation(transform.forward);
+		toRot.SetLookRotation(dir);
 		
 		// Turn rate grows with speed squared, e.g. vel 40 gives 80 degrees per second.
-		float systemPctg = Mathf.Pow(vel,2) * 0.05f;
+		float turnRate = Mathf.Pow(vel,2) * 0.05f;
 		
-		float tmpSpeed = systemPctg * Time.deltaTime;
+		float turnStep = turnRate * Time.deltaTime;
 		
-		transform.rotation = Quaternion.RotateTowards(way, brail, tmpSpeed);
+		transform.rotation = Quaternion.RotateTowards(fromRot, toRot, turnStep);
 		if(playerScript.leftEnemy == gameObject){
 			playerScript.leftEnemy = null;
 		}else if(playerScript.rightEnemy == gameObject){

@@ -198,75 +198,75 @@ public class ACPlayer : MonoBehaviour
 		Vector3 rpos = transform.position - new Vector3(0.0f, 0.0f, 0.0f);
 		// Rider spawns pitched 45 degrees forward of the bike.
 		Quaternion rrot = Quaternion.Euler(transform.rotation.eulerAngles + new Vector3(45.0f, 0.0f, 0.0f));
-		Transform ragdollrigidbody = null;
+		Transform ragdoll = null;
 		
 		if(isHonda)
 		{
-			ragdollrigidbody = Instantiate(m_HondaRagdoll, rpos, rrot) as Transform;
+			ragdoll = Instantiate(m_HondaRagdoll, rpos, rrot) as Transform;
 		}
 		else
 		{
-			ragdollrigidbody = Instantiate(m_HarleyRagdoll, rpos, rrot) as Transform;
+			ragdoll = Instantiate(m_HarleyRagdoll, rpos, rrot) as Transform;
 		}
 		
-		foreach(Renderer render in ragdollrigidbody.GetComponentsInChildren<Renderer>())
+		foreach(Renderer render in ragdoll.GetComponentsInChildren<Renderer>())
 		{
 			render.material = ragdollMaterial;
 		}
 		
 		// Bike spawns 1.25 units below the player origin.
 		Vector3 bpos = transform.position - new Vector3(0.0f, 1.25f, 0.0f);
-		Transform bikerigidbody = null;
+		Transform bike = null;
 		
 		if(isHonda)
 		{
-			bikerigidbody = Instantiate(m_HondaStaticBike, bpos, transform.rotation) as Transform;
+			bike = Instantiate(m_HondaStaticBike, bpos, transform.rotation) as Transform;
 		}
 		else
 		{
-			bikerigidbody = Instantiate(m_HarleyStaticBike, bpos, transform.rotation) as Transform;
+			bike = Instantiate(m_HarleyStaticBike, bpos, transform.rotation) as Transform;
 		}
 		
-		foreach(Renderer render in bikerigidbody.GetComponentsInChildren<Renderer>())
+		foreach(Renderer render in bike.GetComponentsInChildren<Renderer>())
 		{
 			render.material = bikeMaterial;
 		}
 		
 		// The rider body is found by tag, so only one object should carry that tag at a time.
-		Rigidbody ragrigidbody = GameObject.FindWithTag("ragdoll rigidbody").GetComponent<Rigidbody>();
-		Rigidbody bikrigidbody = bikerigidbody.GetComponentInChildren<Rigidbody>();
+		Rigidbody ragdollBody = GameObject.FindWithTag("ragdoll rigidbody").GetComponent<Rigidbody>();
+		Rigidbody bikeBody = bike.GetComponentInChildren<Rigidbody>();
 		
-		if(ragrigidbody && bikrigidbody)
+		if(ragdollBody && bikeBody)
 		{
 			// change renderers of ragdoll and (temp) bike per oem specifications
 			gameObject.GetComponent<RiderBikeSelector>().SetTextures(
-				ragdollrigidbody.GetComponentInChildren<Renderer>(), bikerigidbody.GetComponentInChildren<Renderer>());
+				ragdoll.GetComponentInChildren<Renderer>(), bike.GetComponentInChildren<Renderer>());
 
 			// The rider leaves at five times the bike's speed, so it is thrown clear.
-			ragrigidbody.velocity = vel * 5.0f;
-			bikrigidbody.velocity = vel;
+			ragdollBody.velocity = vel * 5.0f;
+			bikeBody.velocity = vel;
 			
-			ragrigidbody.angularVelocity = angular;
-			bikrigidbody.angularVelocity = angular;
+			ragdollBody.angularVelocity = angular;
+			bikeBody.angularVelocity = angular;
 			
-			foreach(Rigidbody rb in ragdollrigidbody.GetComponentsInChildren<Rigidbody>())
+			foreach(Rigidbody rb in ragdoll.GetComponentsInChildren<Rigidbody>())
 			{
 				rb.drag = 1.0f;
 			}
-			bikrigidbody.drag = 1.0f;
+			bikeBody.drag = 1.0f;
 			
 			// No respawner with zero lives, so the wreck stays and no new bike appears.
 			if(livesLeft > 0)
 			{
-				ACPlayerRespawner respawner = ragrigidbody.gameObject.AddComponent<ACPlayerRespawner>();
+				ACPlayerRespawner respawner = ragdollBody.gameObject.AddComponent<ACPlayerRespawner>();
 				
 				respawner.oldTransform = gameObject.transform;
 				
-				respawner.bike = bikerigidbody.gameObject;
-				respawner.ragdoll = ragdollrigidbody.gameObject;
+				respawner.bike = bike.gameObject;
+				respawner.ragdoll = ragdoll.gameObject;
 				
-				respawner.bikeBody = bikrigidbody.gameObject;
-				respawner.ragdollBody = ragrigidbody.gameObject;
+				respawner.bikeBody = bikeBody.gameObject;
+				respawner.ragdollBody = ragdollBody.gameObject;
 				
 				respawner.bikeCrashClip = bikeCrashClip;
 				respawner.bodyCrashClip = bodyCrashClip;
@@ -288,8 +288,8 @@ public class ACPlayer : MonoBehaviour
 		SmoothFollowNew sf = m_Camera.GetComponentInChildren<SmoothFollowNew>();
 		if(sf)
 		{
-			sf.target = ragdollrigidbody.transform;
-			sf.targetLook = ragrigidbody.transform;
+			sf.target = ragdoll.transform;
+			sf.targetLook = ragdollBody.transform;
 			sf.isTargetRagdolling = true;
 		}
 		

@@ -5,31 +5,31 @@ public class MenuItems:MonoBehaviour
 {
 	
 		//define hastable for moving to othe rpositiona dn come back to it
-		private Hashtable ht=new Hashtable();
+		private Hashtable frontMove=new Hashtable();
 		//define hastable for moving to other position and come back to it
-		private Hashtable ht2 = new Hashtable();
+		private Hashtable backMove = new Hashtable();
 		//define hastable for moving menus left and right which will be used for rotation
-		private Hashtable rt=new Hashtable();
+		private Hashtable turnMove=new Hashtable();
 		
 		/// <summary>
 		/// In iTween, "z" is the target z position and "time" is in seconds.
 		/// </summary>
 		void  Start (){
 		//fill in first hastable which moves the menu items to front
-		ht.Add("z",-13);
+		frontMove.Add("z",-13);
 		// A new MoveTo starts from wherever the item is, so hovering again during the return still
 		// moves it forward.
-		ht.Add("time",1);
-		ht.Add("delay",0);
+		frontMove.Add("time",1);
+		frontMove.Add("delay",0);
 		//fill in second hastable which moves the menu items back
-		ht2.Add("z",3);
-		ht2.Add("time",1);
-		ht2.Add("delay",0);
+		backMove.Add("z",3);
+		backMove.Add("time",1);
+		backMove.Add("delay",0);
 		//fill in detail about which way you are turning wiht time
 		//ie x is turning to the left because value if 2 hor right it will be -2
-		rt.Add("x",2);
-		rt.Add("time",1);
-		rt.Add("delay",0);
+		turnMove.Add("x",2);
+		turnMove.Add("time",1);
+		turnMove.Add("delay",0);
 		}
 	
 	
@@ -40,7 +40,7 @@ public class MenuItems:MonoBehaviour
 			//when menu is hit change color and then plave it infront
 			renderer.material.color = Color.red;
 			//animatte to move the menu item infront bases on hastable 1
-			iTween.MoveTo(this.gameObject,ht);
+			iTween.MoveTo(this.gameObject,frontMove);
 		}
 	
 		void  OnMouseExit (){
@@ -48,7 +48,7 @@ public class MenuItems:MonoBehaviour
 			//when mouse exits reset color and then bring back to its position.
 			renderer.material.color = Color.white;
 			//animatte to move the menu item back to position before using hastable 2 
-			iTween.MoveTo(this.gameObject,ht2);	
+			iTween.MoveTo(this.gameObject,backMove);	
 		}
 		
 	

@@ -31,7 +31,7 @@ public class SmoothFollowNew : MonoBehaviour
 	private ranking rankingScript;
 	public bool debugMode;
 	public int bikeIndex;
-	private float countdownAngle = 0.0f;
+	private float countdownOffset = 0.0f;
 
 	
 	/// <summary>
@@ -175,18 +175,18 @@ public class SmoothFollowNew : MonoBehaviour
 		// floor of 0. A 3-second countdown ends 1.2 units ahead.
 		if (rankingScript.IsDoingCountdown())
 		{
-			countdownAngle += Time.deltaTime*0.4f;
+			countdownOffset += Time.deltaTime*0.4f;
 		}
 		else
 		{
-			countdownAngle -= Time.deltaTime*0.4f;
-			if (countdownAngle < 0.0f)
+			countdownOffset -= Time.deltaTime*0.4f;
+			if (countdownOffset < 0.0f)
 			{
-				countdownAngle = 0.0f;
+				countdownOffset = 0.0f;
 			}
 		}
 
-		transform.position += countdownAngle * target.forward;
+		transform.position += countdownOffset * target.forward;
 		
 		// Rotation is frozen while ragdolling. Position moves 60% of the way toward targetLook,
 		// then rises 3 units.

@@ -25,13 +25,13 @@ public class WeaponManager : MonoBehaviour {
 	public static void SelectWeapon(GameObject currentScreen) {
 		// A missing rider reads as 0, and 0 matches a group only if that group's list holds 0.
 		int selectedRider = PlayerPrefs.GetInt("selectedRider");
-		var init = true;
+		var wasOnWeaponScreen = true;
 		// Coming from another screen shows weapon 0; a click while already on this screen moves to
 		// the next weapon.
 		if (currentScreen != weaponManager.weaponScreen) {
 			weaponManager.weaponScreen.SetActive(true);
 			currentScreen.SetActive(false);
-			init = false;
+			wasOnWeaponScreen = false;
 			PlayerPrefs.SetInt("selectedWeapon", 0);
 		}
 		
@@ -42,7 +42,7 @@ public class WeaponManager : MonoBehaviour {
         // hidden.
         if (weaponManager.streetbikeNumbers.Contains(selectedRider))
         {
-			if (init) {
+			if (wasOnWeaponScreen) {
 				// Wraps around: with 3 weapons, stored 2 gives (2+1)%3 = 0, back to the first.
 				selectedWeapon = (selectedWeapon+1) % weaponManager.streetbikeWeapons.Length;				
 				PlayerPrefs.SetInt("selectedWeapon", selectedWeapon);
@@ -51,7 +51,7 @@ public class WeaponManager : MonoBehaviour {
 		}
         else if (weaponManager.harleyNumbers.Contains(selectedRider))
         {
-			if (init) {
+			if (wasOnWeaponScreen) {
 				selectedWeapon = (selectedWeapon+1) % weaponManager.harleyWeapons.Length;
 				PlayerPrefs.SetInt("selectedWeapon", selectedWeapon);
 			}
@@ -59,7 +59,7 @@ public class WeaponManager : MonoBehaviour {
         }
         else if (weaponManager.copNumbers.Contains(selectedRider))
         {
-			if (init) {
+			if (wasOnWeaponScreen) {
 				selectedWeapon = (selectedWeapon+1) % weaponManager.copWeapons.Length;
 				PlayerPrefs.SetInt("selectedWeapon", selectedWeapon);
 			}

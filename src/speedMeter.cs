@@ -69,14 +69,14 @@ public class speedMeter : MonoBehaviour {
 		Matrix4x4 svMat = GUI.matrix; // save current matrix
 		
 		// Math to work out the current speed to angle
-		float newspeed=speed/topSpeed;
+		float speedFraction=speed/topSpeed;
 		// Lerp clamps to 0..1, so speeds below zero or above topSpeed pin the needle at an end.
 		// With topSpeed 200, a speed of 100 lands halfway.
-		float drawspeed=Mathf.Lerp (stopAngle,topSpeedAngle,newspeed);
+		float needleAngle=Mathf.Lerp (stopAngle,topSpeedAngle,speedFraction);
 
 		
 		//Rotate the draw around the needle's pivot
-		GUIUtility.RotateAroundPivot (drawspeed, tp);
+		GUIUtility.RotateAroundPivot (needleAngle, tp);
 		GUI.DrawTexture (new Rect (tp.x,tp.y-(needleTex.height/2), needleTex.width,needleTex.height), needleTex);
 		
 
