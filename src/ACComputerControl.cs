@@ -487,10 +487,10 @@ public class ACComputerControl : MonoBehaviour {
 		Transform wayPntPrev = waypoints[prevWayIdx];
 		Vector3 prevWayPos = wayPntPrev.position;
 		Vector3 curWayPos = wayPnt.position;
-		Vector3 vec01 = curWayPos - prevWayPos;
-		Vector3 vec02 = pos - prevWayPos;
-		vec01 = vec01.normalized;
-		Vector3 vecProj = Vector3.Dot(vec01,vec02) * vec01;
+		Vector3 segmentDir = curWayPos - prevWayPos;
+		Vector3 posOffset = pos - prevWayPos;
+		segmentDir = segmentDir.normalized;
+		Vector3 vecProj = Vector3.Dot(segmentDir,posOffset) * segmentDir;
 		float distProj = vecProj.magnitude;
 		return distProj;
 	}
@@ -504,10 +504,10 @@ public class ACComputerControl : MonoBehaviour {
 		Transform wayPntPrev = waypoints[prevWayIdx];
 		Vector3 prevWayPos = wayPntPrev.position;
 		Vector3 curWayPos = wayPnt.position;
-		Vector3 vec01 = curWayPos - prevWayPos;
-		Vector3 vec02 = pos - curWayPos;
-		vec01 = vec01.normalized;
-		Vector3 vecProj = Vector3.Dot(vec01,vec02) * vec01;
+		Vector3 segmentDir = curWayPos - prevWayPos;
+		Vector3 posOffset = pos - curWayPos;
+		segmentDir = segmentDir.normalized;
+		Vector3 vecProj = Vector3.Dot(segmentDir,posOffset) * segmentDir;
 		float distProj = vecProj.magnitude;
 		return distProj;
 	}

@@ -136,36 +136,36 @@ public class BikeStatsManager : MonoBehaviour {
 		if(!ACPrefsManager.HasBikeStat(selectedRider, 1, 1)) {
 			ACPrefsManager.SetBikeStat(selectedRider, 1, 1, 0);
 		}
-		int bikePersistentStat = ACPrefsManager.GetBikeStat(selectedRider, 1, 1);
+		int enginePersistentStat = ACPrefsManager.GetBikeStat(selectedRider, 1, 1);
 		// A total out of 10 maps to the slider's 0 to 1 range; a total of 7 gives 0.7.
-		engineSlider.sliderValue = (engine + engineTempBuff + bikePersistentStat) / 10f;
+		engineSlider.sliderValue = (engine + engineTempBuff + enginePersistentStat) / 10f;
 		if(!ACPrefsManager.HasBikeStat(selectedRider, 1, 2)) {
 			ACPrefsManager.SetBikeStat(selectedRider, 1, 2, 0);
 		}
-		int bikePersistentStat2 = ACPrefsManager.GetBikeStat(selectedRider, 1, 2);
-		nitroSlider.sliderValue = (nitro + nitroTempBuff + bikePersistentStat2) / 10f;
+		int nitroPersistentStat = ACPrefsManager.GetBikeStat(selectedRider, 1, 2);
+		nitroSlider.sliderValue = (nitro + nitroTempBuff + nitroPersistentStat) / 10f;
 		if(!ACPrefsManager.HasBikeStat(selectedRider, 1, 3)) {
 			ACPrefsManager.SetBikeStat(selectedRider, 1, 3, 0);
 		}
-		int bikePersistentStat3 = ACPrefsManager.GetBikeStat(selectedRider, 1, 3);
-		handlingSlider.sliderValue = (handling + handlingTempBuff + bikePersistentStat3) / 10f;
+		int handlingPersistentStat = ACPrefsManager.GetBikeStat(selectedRider, 1, 3);
+		handlingSlider.sliderValue = (handling + handlingTempBuff + handlingPersistentStat) / 10f;
 		if(!ACPrefsManager.HasBikeStat(selectedRider, 1, 4)) {
 			ACPrefsManager.SetBikeStat(selectedRider, 1, 4, 0);
 		}
-		int bikePersistentStat4 = ACPrefsManager.GetBikeStat(selectedRider, 1, 4);
-		exhaustSlider.sliderValue = (exhaust + exhaustTempBuff + bikePersistentStat4) / 10f;
+		int exhaustPersistentStat = ACPrefsManager.GetBikeStat(selectedRider, 1, 4);
+		exhaustSlider.sliderValue = (exhaust + exhaustTempBuff + exhaustPersistentStat) / 10f;
 		if(!ACPrefsManager.HasBikeStat(selectedRider, 1, 5)) {
 			ACPrefsManager.SetBikeStat(selectedRider, 1, 5, 0);
 		}
-		int bikePersistentStat5 = ACPrefsManager.GetBikeStat(selectedRider, 1, 5);
-		tiresSlider.sliderValue = (tires + tiresTempBuff + bikePersistentStat5) / 10f;
+		int tiresPersistentStat = ACPrefsManager.GetBikeStat(selectedRider, 1, 5);
+		tiresSlider.sliderValue = (tires + tiresTempBuff + tiresPersistentStat) / 10f;
 
 		// In-Level stat stuff (store these in playerprefs so the game has access to them while in-level
-		PlayerPrefs.SetInt("b_eng", engine + bikePersistentStat);
+		PlayerPrefs.SetInt("b_eng", engine + enginePersistentStat);
 		// Like b_eng above, these leave out temp buffs, so only confirmed points reach races.
-		PlayerPrefs.SetInt("b_nit", nitro + bikePersistentStat2);
-		PlayerPrefs.SetInt("b_han", handling + bikePersistentStat3);
-		PlayerPrefs.SetInt("b_exh", exhaust + bikePersistentStat4);
-		PlayerPrefs.SetInt("b_tir", tires + bikePersistentStat5);
+		PlayerPrefs.SetInt("b_nit", nitro + nitroPersistentStat);
+		PlayerPrefs.SetInt("b_han", handling + handlingPersistentStat);
+		PlayerPrefs.SetInt("b_exh", exhaust + exhaustPersistentStat);
+		PlayerPrefs.SetInt("b_tir", tires + tiresPersistentStat);
 	}
 }

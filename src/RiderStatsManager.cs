@@ -119,30 +119,30 @@ public class RiderStatsManager : MonoBehaviour {
 		if(!ACPrefsManager.HasRiderStat(selectedRider, 1)) {
 			ACPrefsManager.SetRiderStat(selectedRider, 1, 0);
 		}
-		int riderPersistentStat = ACPrefsManager.GetRiderStat(selectedRider, 1);
+		int staminaPersistentStat = ACPrefsManager.GetRiderStat(selectedRider, 1);
 		// A total out of 10 maps to the slider's 0 to 1 range; a total of 7 gives 0.7.
-		staminaSlider.sliderValue = (stamina + staminaTempBuff + riderPersistentStat) / 10f;
+		staminaSlider.sliderValue = (stamina + staminaTempBuff + staminaPersistentStat) / 10f;
 		if(!ACPrefsManager.HasRiderStat(selectedRider, 2)) {
 			ACPrefsManager.SetRiderStat(selectedRider, 2, 0);
 		}
-		int riderPersistentStat2 = ACPrefsManager.GetRiderStat(selectedRider, 2);
-		stuntsSlider.sliderValue = (stunts + stuntsTempBuff + riderPersistentStat2) / 10f;
+		int stuntsPersistentStat = ACPrefsManager.GetRiderStat(selectedRider, 2);
+		stuntsSlider.sliderValue = (stunts + stuntsTempBuff + stuntsPersistentStat) / 10f;
 		if(!ACPrefsManager.HasRiderStat(selectedRider, 3)) {
 			ACPrefsManager.SetRiderStat(selectedRider, 3, 0);
 		}
-		int riderPersistentStat3 = ACPrefsManager.GetRiderStat(selectedRider, 3);
-		offenseSlider.sliderValue = (offense + offenseTempBuff + riderPersistentStat3) / 10f;
+		int offensePersistentStat = ACPrefsManager.GetRiderStat(selectedRider, 3);
+		offenseSlider.sliderValue = (offense + offenseTempBuff + offensePersistentStat) / 10f;
 		if(!ACPrefsManager.HasRiderStat(selectedRider, 4)) {
 			ACPrefsManager.SetRiderStat(selectedRider, 4, 0);
 		}
-		int riderPersistentStat4 = ACPrefsManager.GetRiderStat(selectedRider, 4);
-		defenseSlider.sliderValue = (defense + defenseTempBuff + riderPersistentStat4) / 10f;
+		int defensePersistentStat = ACPrefsManager.GetRiderStat(selectedRider, 4);
+		defenseSlider.sliderValue = (defense + defenseTempBuff + defensePersistentStat) / 10f;
 
 		// In-Level stat stuff (store these in playerprefs so the game has access to them while in-level
-		PlayerPrefs.SetInt("r_sta", stamina + riderPersistentStat);
+		PlayerPrefs.SetInt("r_sta", stamina + staminaPersistentStat);
 		// Like r_sta above, these leave out temp buffs, so only confirmed points reach races.
-		PlayerPrefs.SetInt("r_stu", stunts + riderPersistentStat2);
-		PlayerPrefs.SetInt("r_off", offense + riderPersistentStat3);
-		PlayerPrefs.SetInt("r_def", defense + riderPersistentStat4);
+		PlayerPrefs.SetInt("r_stu", stunts + stuntsPersistentStat);
+		PlayerPrefs.SetInt("r_off", offense + offensePersistentStat);
+		PlayerPrefs.SetInt("r_def", defense + defensePersistentStat);
 	}
 }
