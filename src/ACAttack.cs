@@ -693,7 +693,7 @@ public class ACAttack : MonoBehaviour {
                 {
                     speedMult = 100;	
                 }
-                if(bonusBar.AddPoints(1 * speedMult)) {
+                if(bonusBar.AddPoints(speedMult)) {
                     bonusBarTimer = bonusDuration;
                     if(AllStatsManager.GetSelectedWeapon() == 0)
                     {
@@ -724,7 +724,7 @@ public class ACAttack : MonoBehaviour {
                 }
                 // AddPoints returning true starts the timed bonus window. Test bonus mode
                 // multiplies the bar gain by 100 so the window is reached almost at once.
-                if(bonusBar.AddPoints(1 * speedMult)) {
+                if(bonusBar.AddPoints(speedMult)) {
                     bonusBarTimer = bonusDuration;
                     if(AllStatsManager.GetSelectedWeapon() == 0)
                     {

@@ -11,7 +11,7 @@ public class kongapi : MonoBehaviour
         isKongregate = true; 
 		Debug.Log("ON KONG");
         // Expects "userId|username|token". Fewer than three parts, or a non-numeric id, throws.
-        string[] userInfoParams = userInfoString.Split( "|"[0]);
+        string[] userInfoParams = userInfoString.Split('|');
         userId = int.Parse(userInfoParams[0]);
         username = userInfoParams[1];
         gameAuthToken = userInfoParams[2];
